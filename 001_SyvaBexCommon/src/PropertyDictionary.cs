@@ -551,7 +551,7 @@ namespace SyvaBex.Common
                 {
                     // An empty string counts as a value only when skipEmptyString is false. Other
                     // types count whenever HasValue is set.
-                    if (prop.Type != PropertyType.String || prop.StringValue != "" || !skipEmptyString)
+                    if (prop.Type != PropertyType.Text || prop.StringValue != "" || !skipEmptyString)
                         return true;
                 }
             }

@@ -172,7 +172,7 @@ namespace SyvaBex.Common.DataAccess
             return ExecuteNonQuery(commandText, commandType, null, null);
         }
 
-        public int ExecuteNonQuery(string commandText, string[] paramNames, object[] paramValues)
+        public int ExecuteNonQuery(string commandText, string[] paramNames, params object[] paramValues)
         {
             return ExecuteNonQuery(commandText, CommandType.Text, paramNames, paramValues);
         }
@@ -195,7 +195,7 @@ namespace SyvaBex.Common.DataAccess
             return ExecuteScalar(commandText, commandType, null, null);
         }
 
-        public object ExecuteScalar(string commandText, string[] paramNames, object[] paramValues)
+        public object ExecuteScalar(string commandText, string[] paramNames, params object[] paramValues)
         {
             return ExecuteScalar(commandText, CommandType.Text, paramNames, paramValues);
         }
@@ -232,7 +232,7 @@ namespace SyvaBex.Common.DataAccess
             return ExecuteReader(commandText, CommandType.Text);
         }
 
-        public DbReader ExecuteReader(string commandText, string[] paramNames, object[] paramValues)
+        public DbReader ExecuteReader(string commandText, string[] paramNames, params object[] paramValues)
         {
             return ExecuteReader(commandText, CommandType.Text, paramNames, paramValues);
         }

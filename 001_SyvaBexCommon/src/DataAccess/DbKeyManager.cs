@@ -24,7 +24,7 @@ namespace SyvaBex.Common.DataAccess
       if (!connectionManager.InformationSchema.IsRoutineExists("get_next_key"))
       {
         //install routine only for SQLServer
-        if (connectionManager.ConnectionType == PluginType.Sql)
+        if (connectionManager.ConnectionType == DbConnectionType.SQLServer)
         {
           using (DbExecute db = connectionManager.CreateDbExecute())
           {
@@ -52,7 +52,7 @@ namespace SyvaBex.Common.DataAccess
       {
         using (DbExecute db = connectionManager.CreateDbExecute())
         {
-          if (connectionManager.ConnectionType == PluginType.Sql)
+          if (connectionManager.ConnectionType == DbConnectionType.SQLServer)
           {
             int key = Convert.ToInt32(db.ExecuteScalar("get_next_key", CommandType.StoredProcedure));
             return key;

@@ -4,7 +4,6 @@ using System.IO;
 using System.Data.Common;
 using System.Data.SqlClient;
 using SyvaBex.Common.DataAccess;
-using SyvaBex.Common.Diagnostics;
 using SyvaBex.Common.Properties;
 using System.Security.Cryptography;
 

@@ -333,6 +333,14 @@ namespace SyvaBex.Common.UI.Controls
             this.control.Tag = this;
         }
 
+        public override void ReadFromXml(System.Xml.XmlElement e)
+        {
+        }
+
+        public override void WriteToXml(System.Xml.XmlWriter writer, bool writeElement)
+        {
+        }
+
         /// <summary>
         /// Gets or sets the real size image that will be resized to a thumbnail
         /// </summary>

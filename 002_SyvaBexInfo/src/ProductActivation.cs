@@ -14,7 +14,8 @@ namespace SyvaBex.Info {
         static List<string> pcNics;
         static int features;
         static string GetActivationFilePath() {
-            string path=Environment.SystemDirectory[0]+":\\";
+            string path=Environment.SystemDirectory;
+            path=Path.GetPathRoot(string.IsNullOrEmpty(path) ? Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) : path);
             path=Path.Combine(path, CompanyName);
 
             path=Path.Combine(path, ProductName);

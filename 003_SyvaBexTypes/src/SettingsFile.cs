@@ -28,13 +28,14 @@ namespace SyvaBex.Types
 		}
 
 		/// <summary>
-		/// Takes the drive letter of the system directory, e.g. "C:\".
+		/// Takes the root of the system directory, e.g. "C:\"; where that is empty (Mono), the root of the
+		/// common application data folder, e.g. "/".
 		/// </summary>
 		protected string GetWinDrive()
 		{
 			string winDir = System.Environment.SystemDirectory;
 
-			return winDir[0] + ":\\";
+			return Path.GetPathRoot(string.IsNullOrEmpty(winDir) ? Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) : winDir);
 		}
 
 		//returns %SYSTEMDRIVE%\<CompanyName>\<AppName>

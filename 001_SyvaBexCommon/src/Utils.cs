@@ -691,13 +691,13 @@ namespace SyvaBex.Common {
 		}
 
 		/// <summary>
-		/// Opens the file with its associated application. Any failure, including a missing
-		/// association, returns false. Disposing the Process does not close the started
-		/// application.
+		/// Opens the file with its associated application (through xdg-open on Unix, where Mono
+		/// does not open documents itself). Any failure, including a missing association, returns
+		/// false. Disposing the Process does not close the started application.
 		/// </summary>
 		public static bool SafeOpenFile(string filePath) {
 			try {
-				using (Process p = Process.Start(filePath)) {
+				using (Process p = Environment.OSVersion.Platform == PlatformID.Unix ? Process.Start("xdg-open", "\"" + filePath + "\"") : Process.Start(filePath)) {
 				}
 				return true;
 			} catch {

@@ -172,7 +172,7 @@ namespace SyvaBex.Scan2PDF
             this.fileFolderBrowser1.InitialFileName = "";
             this.fileFolderBrowser1.InitialFolder = "";
             this.fileFolderBrowser1.TextBox = this.txtFolder;
-            this.fileFolderBrowser1.Type = SyvaBex.Common.UI.Components.FileFolderBrowserType.FolderLoad;
+            this.fileFolderBrowser1.Type = SyvaBex.Common.UI.Components.FileFolderBrowserType.Folder;
             // 
             // variableExtension1
             // 

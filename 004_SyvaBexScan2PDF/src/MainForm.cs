@@ -88,6 +88,39 @@ namespace SyvaBex.Scan2PDF
 
         #region Form
 
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+
+            cmbIntent.Items.Add(new WiaIntent(Resources.strColor, WiaImageIntent.ColorIntent));
+            cmbIntent.Items.Add(new WiaIntent(Resources.strGrayscale, WiaImageIntent.GrayscaleIntent));
+            cmbIntent.Items.Add(new WiaIntent(Resources.strBlackWhite, WiaImageIntent.TextIntent));
+            cmbPageSize.Items.Add(new ImageSize(Resources.strDefaultPaper));
+            foreach (Paper paper in Paper.GetFormats(false, 0, 0))
+                cmbPageSize.Items.Add(new ImageSize(paper));
+
+            chkAlwaysSelect.Checked = appSettings.AlwaysSelectDevice;
+            chkUseCommonUI.Checked = appSettings.UseCommonUI;
+            chkOpenAfterSave.Checked = appSettings.OpenDocument;
+            chkAskDocumentInfo.Checked = appSettings.AskPdfInfo;
+            cmbResolution.SelectedIndex = Math.Max(0, cmbResolution.Items.IndexOf(appSettings.ScannerSection.ReadInt32("Resolution", 150).ToString()));
+            updBrightness.Value = appSettings.ScannerSection.ReadInt32("Brightness", 0);
+            updContrast.Value = appSettings.ScannerSection.ReadInt32("Contrast", 0);
+            cmbIntent.SelectedIndex = appSettings.ScannerSection.ReadInt32("FileType", 0);
+            cmbPageSize.SelectedIndex = Math.Max(0, cmbPageSize.FindStringExact(appSettings.PageSize));
+
+            deviceManager = new DeviceManagerClass();
+            deviceManager.OnEvent += new _IDeviceManagerEvents_OnEventEventHandler(deviceManager_OnEvent);
+            deviceManager.RegisterEvent("{A28BBADE-64B6-11D2-A231-00C04FA31809}", "*");
+            deviceManager.RegisterEvent("{143E4E83-6497-11D2-A231-00C04FA31809}", "*");
+            foreach (DeviceInfo info in deviceManager.DeviceInfos)
+                cmbDevice.Items.Add(new WiaDevice(info));
+            if (cmbDevice.Items.Count > 0)
+                cmbDevice.SelectedIndex = 0;
+
+            OnClearScannedFiles();
+        }
+
         /// <summary>
         /// The buttons depend on two things. Scanning needs a device. Saving, preview and email
         /// need at least one scanned page.
@@ -256,13 +289,17 @@ namespace SyvaBex.Scan2PDF
             try
             {
                 // The WIA data is decoded and saved again through System.Drawing, so every page on
-                // disk is a JPEG whatever the device returned.
+                // disk is a JPEG whatever the device returned. JPEG data is written as it came, so
+                // that it keeps its resolution, which libgdiplus (Mono) drops when it saves.
                 byte[] imageData = imageFile.FileData.get_BinaryData() as byte[];
                 using (MemoryStream ms = new MemoryStream(imageData))
                 {
                     using (System.Drawing.Image img = System.Drawing.Image.FromStream(ms))
                     {
-                        img.Save(filePath, imageFormat);
+                        if (img.RawFormat.Equals(ImageFormat.Jpeg))
+                            File.WriteAllBytes(filePath, imageData);
+                        else
+                            img.Save(filePath, imageFormat);
                     }
                 }
 
@@ -336,19 +373,19 @@ namespace SyvaBex.Scan2PDF
             // The writer owns the FileStream and closes it when doc.Close is called.
             pdfWriter = iTextSharp.text.pdf.PdfWriter.GetInstance(doc, new FileStream(pdfFile, FileMode.Create));
 
-            pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.TITLE, new iTextSharp.text.pdf.PdfString(pdfTitle));
-            pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.SUBJECT, new iTextSharp.text.pdf.PdfString(pdfSubject));
-            pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.AUTHOR, new iTextSharp.text.pdf.PdfString(pdfAuthor));
-            pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.KEYWORDS, new iTextSharp.text.pdf.PdfString(pdfKeywords));
+            pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.Title, new iTextSharp.text.pdf.PdfString(pdfTitle));
+            pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.Subject, new iTextSharp.text.pdf.PdfString(pdfSubject));
+            pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.Author, new iTextSharp.text.pdf.PdfString(pdfAuthor));
+            pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.Keywords, new iTextSharp.text.pdf.PdfString(pdfKeywords));
             if (stamp)
             {
-                pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.CREATOR, new iTextSharp.text.pdf.PdfString("Scan2PDF(DEMO) - http://www.scan2pdf.example"));
-                pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.PRODUCER, new iTextSharp.text.pdf.PdfString("Scan2PDF(DEMO) - http://www.scan2pdf.example"));
+                pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.Creator, new iTextSharp.text.pdf.PdfString("Scan2PDF(DEMO) - http://www.scan2pdf.example"));
+                pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.Producer, new iTextSharp.text.pdf.PdfString("Scan2PDF(DEMO) - http://www.scan2pdf.example"));
             }
             else
             {
-                pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.CREATOR, new iTextSharp.text.pdf.PdfString("Scan2PDF - http://www.scan2pdf.example"));
-                pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.PRODUCER, new iTextSharp.text.pdf.PdfString("Scan2PDF - http://www.scan2pdf.example"));
+                pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.Creator, new iTextSharp.text.pdf.PdfString("Scan2PDF - http://www.scan2pdf.example"));
+                pdfWriter.Info.Put(iTextSharp.text.pdf.PdfName.Producer, new iTextSharp.text.pdf.PdfString("Scan2PDF - http://www.scan2pdf.example"));
             }
 
             // Check PDF/A checkbox.
@@ -356,7 +393,7 @@ namespace SyvaBex.Scan2PDF
             {
                 // PDF/A conformance has to be set before doc.Open, because the writer checks
                 // conformance from the start of the file.
-                pdfWriter.PDFXConformance = iTextSharp.text.pdf.PdfWriter.PDFA1B;
+                pdfWriter.PdfxConformance = iTextSharp.text.pdf.PdfWriter.PDFA1B;
             }
 
             doc.Open();
@@ -364,17 +401,17 @@ namespace SyvaBex.Scan2PDF
             // Output intent for PDF/A
             if (pdfa1b)
             {
-                iTextSharp.text.pdf.PdfDictionary outi = new iTextSharp.text.pdf.PdfDictionary(iTextSharp.text.pdf.PdfName.OUTPUTINTENT);
-                outi.Put(iTextSharp.text.pdf.PdfName.OUTPUTCONDITIONIDENTIFIER, new iTextSharp.text.pdf.PdfString("sRGB IEC61966-2.1"));
-                outi.Put(iTextSharp.text.pdf.PdfName.INFO, new iTextSharp.text.pdf.PdfString("sRGB IEC61966-2.1"));
-                outi.Put(iTextSharp.text.pdf.PdfName.S, iTextSharp.text.pdf.PdfName.GTS_PDFA1);
-                iTextSharp.text.pdf.ICC_Profile icc = iTextSharp.text.pdf.ICC_Profile.GetInstance(Properties.Resources.srgb_profile);
-                iTextSharp.text.pdf.PdfICCBased ib = new iTextSharp.text.pdf.PdfICCBased(icc);
+                iTextSharp.text.pdf.PdfDictionary outi = new iTextSharp.text.pdf.PdfDictionary(iTextSharp.text.pdf.PdfName.Outputintent);
+                outi.Put(iTextSharp.text.pdf.PdfName.Outputconditionidentifier, new iTextSharp.text.pdf.PdfString("sRGB IEC61966-2.1"));
+                outi.Put(iTextSharp.text.pdf.PdfName.Info, new iTextSharp.text.pdf.PdfString("sRGB IEC61966-2.1"));
+                outi.Put(iTextSharp.text.pdf.PdfName.S, iTextSharp.text.pdf.PdfName.GtsPdfa1);
+                iTextSharp.text.pdf.IccProfile icc = iTextSharp.text.pdf.IccProfile.GetInstance(Properties.Resources.srgb_profile);
+                iTextSharp.text.pdf.PdfIccBased ib = new iTextSharp.text.pdf.PdfIccBased(icc);
                 // The Alternate entry is removed from the ICC stream so that the output intent
                 // carries only the embedded profile.
-                ib.Remove(iTextSharp.text.pdf.PdfName.ALTERNATE);
-                outi.Put(iTextSharp.text.pdf.PdfName.DESTOUTPUTPROFILE, pdfWriter.AddToBody(ib).IndirectReference);
-                pdfWriter.ExtraCatalog.Put(iTextSharp.text.pdf.PdfName.OUTPUTINTENTS, new iTextSharp.text.pdf.PdfArray(outi));
+                ib.Remove(iTextSharp.text.pdf.PdfName.Alternate);
+                outi.Put(iTextSharp.text.pdf.PdfName.Destoutputprofile, pdfWriter.AddToBody(ib).IndirectReference);
+                pdfWriter.ExtraCatalog.Put(iTextSharp.text.pdf.PdfName.Outputintents, new iTextSharp.text.pdf.PdfArray(outi));
             }
 
             iTextSharp.text.Image stampImage = null;
@@ -515,12 +552,12 @@ namespace SyvaBex.Scan2PDF
             {
                 // The WIA COM objects are released explicitly in every path, including failures,
                 // so the device is not held until garbage collection runs.
-                if (imageFile != null)
+                if (imageFile != null && System.Runtime.InteropServices.Marshal.IsComObject(imageFile))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(imageFile);
                 }
 
-                if (commonDialog != null)
+                if (commonDialog != null && System.Runtime.InteropServices.Marshal.IsComObject(commonDialog))
                 {
                     System.Runtime.InteropServices.Marshal.ReleaseComObject(commonDialog);
                 }
@@ -582,7 +619,7 @@ namespace SyvaBex.Scan2PDF
                 if (!string.IsNullOrEmpty(autoSavedFile))
                 {
                     long size = 0;
-                    Utils.SafeCopyFileEx(file, autoSavedFile, true, ref size);
+                    Utils.SafeCopyFileEx(file, autoSavedFile, true, out size);
                 }
 
                 return;
@@ -610,7 +647,7 @@ namespace SyvaBex.Scan2PDF
             fileName = Utils.GetUniquePath(fileName);
 
             long copiedSize = 0;
-            Utils.SafeCopyFileEx(file, fileName, true, ref copiedSize);
+            Utils.SafeCopyFileEx(file, fileName, true, out copiedSize);
 
             autoSaved = true;
             autoSavedFile = fileName;
@@ -650,7 +687,7 @@ namespace SyvaBex.Scan2PDF
             long size = 0;
             // The save counts as successful only if the copy succeeded and the copied size is
             // greater than zero.
-            if (Utils.SafeCopyFileEx(currentPdf, pdfFile, true, ref size) && size > 0)
+            if (Utils.SafeCopyFileEx(currentPdf, pdfFile, true, out size) && size > 0)
             {
                 // Open saved file
                 if (chkOpenAfterSave.Checked)
@@ -776,7 +813,6 @@ namespace SyvaBex.Scan2PDF
             if (wiaDevice == null)
             {
                 // No device.
-                cmbResolution.Items.Clear();
                 return;
             }
 

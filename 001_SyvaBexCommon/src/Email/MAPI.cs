@@ -102,8 +102,7 @@
                  recipDesc.lpszName = message.Recipients[r].Address;
                  recipDesc.ulEIDSize = 0;
                  recipDesc.lpEntryID = IntPtr.Zero;
-                 // The pointer is cast to int, so the address arithmetic assumes a 32-bit process.
-                 IntPtr ptr = (IntPtr)((int)msg.lpRecips + (r * size));
+                 IntPtr ptr = IntPtr.Add(msg.lpRecips, r * size);
                  // fDeleteOld is false because the new block holds no earlier structure; the
                  // strings marshalled here are freed by neither call in the finally block.
                  Marshal.StructureToPtr(recipDesc, ptr, false);
@@ -134,7 +133,7 @@
                  fileDesc.lpszFileName = message.Attachments[ a].FileName;
                  fileDesc.lpszPathName = message.Attachments[ a].FullPath;
                  fileDesc.lpFileType = IntPtr.Zero;
-                 IntPtr ptr = (IntPtr)((int)msg.lpFiles + (a * size));
+                 IntPtr ptr = IntPtr.Add(msg.lpFiles, a * size);
                  Marshal.StructureToPtr(fileDesc, ptr, false);
              }
          }

@@ -21,6 +21,10 @@ namespace SyvaBex.Tests
         /// The texts of the message boxes shown so far; each is closed as soon as it is up.
         /// </summary>
         public readonly List<string> Messages = new List<string>();
+        /// <summary>
+        /// Answers message boxes with their accept button (Yes, OK) instead of closing them.
+        /// </summary>
+        public bool AcceptMessageBoxes;
         Timer messageBoxes = new Timer();
 
         public Harness(params string[] scanners)
@@ -30,6 +34,12 @@ namespace SyvaBex.Tests
             Environment.SetEnvironmentVariable("SCAN2PDF_SCANNERS", ScannersFile);
             Environment.SetEnvironmentVariable("SCAN2PDF_OUTBOX", Outbox);
             File.WriteAllLines(ScannersFile, scanners.Length > 0 ? scanners : new[] { "Scanner A" });
+            // The viewer that xdg-open would start only notes the file it was given.
+            string bin = Path.Combine(Folder, "bin");
+            Directory.CreateDirectory(bin);
+            File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" > \"" + Opened + "\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + Path.Combine(bin, "xdg-open") + "\"").WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", bin + ":" + Environment.GetEnvironmentVariable("PATH"));
             ProductActivation.Init(4242, "Scan2PDF", "SyvaBex Solutions");
             messageBoxes.Interval = 100;
             messageBoxes.Tick += delegate
@@ -38,7 +48,10 @@ namespace SyvaBex.Tests
                     if (form.Visible && form.GetType().Name == "MessageBoxForm")
                     {
                         Messages.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
-                        form.Close();
+                        if (AcceptMessageBoxes)
+                            ((Button)form.AcceptButton).PerformClick();
+                        else
+                            form.Close();
                         return;
                     }
             };
@@ -48,6 +61,8 @@ namespace SyvaBex.Tests
 
         public string ScannersFile { get { return Path.Combine(Folder, "scanners.txt"); } }
         public string Outbox { get { return Path.Combine(Folder, "outbox"); } }
+        public string Opened { get { return Path.Combine(Folder, "opened.txt"); } }
+        public string SettingsFile { get { return Path.Combine(Folder, "data", "SyvaBex Solutions", "Scan2PDF", "Scan2PDF.xml"); } }
 
         public void Start()
         {

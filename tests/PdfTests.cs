@@ -85,6 +85,20 @@ namespace SyvaBex.Tests
         }
 
         [Fact]
+        public void PreviewOpensTheBuiltPdfInTheViewer()
+        {
+            using (Harness h = new Harness())
+            {
+                h.Click("btnStartScan");
+                h.Click("btnPreview");
+
+                Assert.True(Harness.WaitFor(() => File.Exists(h.Opened) && File.ReadAllText(h.Opened).Trim().Length > 0));
+                Assert.Equal(1, new PdfReader(File.ReadAllText(h.Opened).Trim()).NumberOfPages);
+                Assert.Empty(h.Messages);
+            }
+        }
+
+        [Fact]
         public void PdfInfoIsStoredOnOkAndNotOnCancel()
         {
             using (Harness h = new Harness())

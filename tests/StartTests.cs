@@ -1,3 +1,4 @@
+using System.IO;
 using System.Windows.Forms;
 using Xunit;
 
@@ -30,6 +31,32 @@ namespace SyvaBex.Tests
                 // An empty, saved document: only scanning is possible.
                 Assert.True(h.Get<Button>("btnStartScan").Enabled);
                 Assert.False(h.Get<Button>("btnSaveAs").Enabled);
+            }
+        }
+
+        [Fact]
+        public void CloseAsksFirstThenSavesAndRemovesTheTemporaryFiles()
+        {
+            using (Harness h = new Harness())
+            {
+                h.Click("btnStartScan");
+                h.Click("btnPreview");
+                Assert.True(Harness.WaitFor(() => File.Exists(h.Opened) && File.ReadAllText(h.Opened).Trim().Length > 0));
+                string scan = h.ScannedFiles[0];
+                string pdf = File.ReadAllText(h.Opened).Trim();
+
+                // "No" keeps the window open.
+                h.Form.Close();
+                Assert.False(h.Form.IsDisposed);
+                Assert.False(File.Exists(h.SettingsFile));
+
+                h.AcceptMessageBoxes = true;
+                h.Form.Close();
+                Assert.True(h.Form.IsDisposed);
+                Assert.Equal(new[] { "Do you want to close Scan2PDF?", "Do you want to close Scan2PDF?" }, h.Messages);
+                Assert.True(File.Exists(h.SettingsFile));
+                Assert.False(File.Exists(scan));
+                Assert.False(File.Exists(pdf));
             }
         }
     }

@@ -131,8 +131,11 @@ namespace WIA
 
     public class DeviceInfo
     {
+        string name;
+
         internal DeviceInfo(string name)
         {
+            this.name = name;
             DeviceID = IdOf(name);
             Properties = new Properties();
             Properties.Add("Name", name);
@@ -149,7 +152,7 @@ namespace WIA
 
         public Device Connect()
         {
-            if (!DeviceManagerClass.Scanners().Contains(DeviceID.Substring("STANDIN\\".Length)))
+            if (!DeviceManagerClass.Scanners().Contains(name))
                 throw new COMException("The device is offline.", unchecked((int)0x80210005));
             return new Device();
         }

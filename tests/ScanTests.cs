@@ -73,6 +73,14 @@ namespace SyvaBex.Tests
                 h.Click("btnStartScan");
                 Assert.Empty(h.Messages);
                 Assert.Single(h.ScannedFiles);
+
+                // Closing after the last device went still saves the settings and removes the scans.
+                string scanned = h.ScannedFiles[0];
+                File.WriteAllText(h.ScannersFile, "");
+                Assert.True(Harness.WaitFor(() => devices.Items.Count == 0));
+                h.Close();
+                Assert.True(File.Exists(h.SettingsFile));
+                Assert.False(File.Exists(scanned));
             }
         }
     }

@@ -36,6 +36,7 @@ namespace SyvaBex.Common
 		public virtual void Insert(int index, T item)
 		{
 			if(readOnly) throw new InvalidOperationException("The collection is read only");
+			if(savedData != null) savedData.Insert(index < dataObjects.Count ? savedData.IndexOf(dataObjects[index]) : savedData.Count, item);
 			dataObjects.Insert(index, item);
 			FireInsert(index);
 		}
@@ -43,6 +44,7 @@ namespace SyvaBex.Common
 		public virtual void RemoveAt(int index)
 		{
 			if(readOnly) throw new InvalidOperationException("The collection is read only");
+			if(savedData != null) savedData.Remove(dataObjects[index]);
 			dataObjects.RemoveAt(index);
 			FireRemove(index);
 		}
@@ -50,12 +52,19 @@ namespace SyvaBex.Common
 		public T this[int index]
 		{
 			get { return dataObjects[index]; }
-			set { dataObjects[index] = value; }
+			set
+			{
+				if(readOnly) throw new InvalidOperationException("The collection is read only");
+				if(savedData != null) savedData[savedData.IndexOf(dataObjects[index])] = value;
+				dataObjects[index] = value;
+				FireListChanged(ListChangedType.ItemChanged, index);
+			}
 		}
 
 		public virtual void Add(T item)
 		{
             if (readOnly) throw new InvalidOperationException("The collection is read only");
+            if(savedData != null) savedData.Add(item);
             dataObjects.Add(item);
 			FireAdd();
 		}
@@ -63,6 +72,7 @@ namespace SyvaBex.Common
 		public virtual void Clear()
 		{
 			if(readOnly) throw new InvalidOperationException("The collection is read only");
+			if(savedData != null) savedData.RemoveAll(dataObjects.Contains);
 			dataObjects.Clear();
 			FireListChanged(ListChangedType.Reset, 0);
 		}
@@ -89,6 +99,7 @@ namespace SyvaBex.Common
 			if(readOnly) throw new InvalidOperationException("The collection is read only");
 			int index = dataObjects.IndexOf(item);
 			bool ret = dataObjects.Remove(item);
+			if(ret && savedData != null) savedData.Remove(item);
 			FireRemove(index);
 			return ret;
 		}
@@ -121,14 +132,12 @@ namespace SyvaBex.Common
 		int IList.Add(object value)
 		{
 			Add(value as T);
-			FireAdd();
 			return this.Count - 1;
 		}
 
 		void IList.Clear()
 		{
 			Clear();
-			FireListChanged(ListChangedType.Reset, 0);
 		}
 
 		bool IList.Contains(object value)
@@ -144,7 +153,6 @@ namespace SyvaBex.Common
 		void IList.Insert(int index, object value)
 		{
 			Insert(index, value as T);
-			FireInsert(index);
 		}
 
 		bool IList.IsFixedSize
@@ -159,15 +167,12 @@ namespace SyvaBex.Common
 
 		void IList.Remove(object value)
 		{
-			int index = dataObjects.IndexOf(value as T);
 			Remove(value as T);
-			FireRemove(index);
 		}
 
 		void IList.RemoveAt(int index)
 		{
 			RemoveAt(index);
-			FireRemove(index);
 		}
 
 		object IList.this[int index]
@@ -222,6 +227,7 @@ namespace SyvaBex.Common
 
 		public void AddRange(T[] items)
 		{
+			if(savedData != null) savedData.AddRange(items);
 			dataObjects.AddRange(items);
 		}
 
@@ -297,6 +303,7 @@ namespace SyvaBex.Common
 			this.direction = direction;
 			isSorted = true;
 			Sort(property, direction);
+			FireListChanged(ListChangedType.Reset, 0);
 		}
 
 		public int Find(PropertyDescriptor property, object key)
@@ -384,7 +391,7 @@ namespace SyvaBex.Common
 							if(Wildcard.CheckString(pv.ToString(), value))
 								ret.Add(obj);
 						}
-						else if(pv.ToString().ToLower().StartsWith(value))
+						else if(pv.ToString().ToLower().StartsWith(value.ToLower()))
 							ret.Add(obj);
 					}
 					else
@@ -400,9 +407,9 @@ namespace SyvaBex.Common
 						int c = comp.Compare(pv, tc.ConvertFromInvariantString(value));
 						if(c == 0 && eq == '=')
 							ret.Add(obj);
-						else if(c == -1 && eq == '<')
+						else if(c < 0 && eq == '<')
 							ret.Add(obj);
-						else if(c == 1 && eq == '>')
+						else if(c > 0 && eq == '>')
 							ret.Add(obj);
 					}
 				}

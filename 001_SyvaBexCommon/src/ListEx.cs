@@ -136,6 +136,8 @@ namespace SyvaBex.Common
         {
             if (readOnly)
                 throw new InvalidOperationException("The collection is read only");
+            if (savedData != null)
+                savedData.Insert(index < dataObjects.Count ? savedData.IndexOf(dataObjects[index]) : savedData.Count, item);
             dataObjects.Insert(index, item);
             FireInsert(index);
         }
@@ -144,6 +146,8 @@ namespace SyvaBex.Common
         {
             if (readOnly)
                 throw new InvalidOperationException("The collection is read only");
+            if (savedData != null)
+                savedData.Remove(dataObjects[index]);
             dataObjects.RemoveAt(index);
             FireRemove(index);
         }
@@ -154,10 +158,14 @@ namespace SyvaBex.Common
             {
                 return dataObjects[index];
             }
-            // The setter skips the read-only check and raises no ListChanged event.
             set
             {
+                if (readOnly)
+                    throw new InvalidOperationException("The collection is read only");
+                if (savedData != null)
+                    savedData[savedData.IndexOf(dataObjects[index])] = value;
                 dataObjects[index] = value;
+                FireListChanged(ListChangedType.ItemChanged, index);
             }
         }
 
@@ -172,6 +180,8 @@ namespace SyvaBex.Common
         {
             if (readOnly)
                 throw new InvalidOperationException("The collection is read only");
+            if (savedData != null)
+                savedData.Add(item);
             dataObjects.Add(item);
             FireAdd();
         }
@@ -181,6 +191,8 @@ namespace SyvaBex.Common
         /// </summary>
         public void AddRange(T[] items)
         {
+            if (savedData != null)
+                savedData.AddRange(items);
             dataObjects.AddRange(items);
         }
 
@@ -188,6 +200,8 @@ namespace SyvaBex.Common
         {
             if (readOnly)
                 throw new InvalidOperationException("The collection is read only");
+            if (savedData != null)
+                savedData.RemoveAll(dataObjects.Contains);
             dataObjects.Clear();
             FireListChanged(ListChangedType.Reset, 0);
         }
@@ -223,6 +237,8 @@ namespace SyvaBex.Common
                 throw new InvalidOperationException("The collection is read only");
             int index = dataObjects.IndexOf(item);
             bool removed = dataObjects.Remove(item);
+            if (removed && savedData != null)
+                savedData.Remove(item);
             FireRemove(index);
             return removed;
         }
@@ -353,16 +369,13 @@ namespace SyvaBex.Common
             get { return true; }
         }
 
-        /// <summary>
-        /// No ListChanged event is raised after sorting, so bound views refresh only if they do it
-        /// themselves.
-        /// </summary>
         public void ApplySort(System.ComponentModel.PropertyDescriptor property, System.ComponentModel.ListSortDirection direction)
         {
             sortProperty = property;
             this.direction = direction;
             this.isSorted = true;
             this.Sort(property, direction);
+            FireListChanged(ListChangedType.Reset, 0);
         }
         private ListSortDirection direction;
         private System.ComponentModel.PropertyDescriptor sortProperty;
@@ -504,17 +517,15 @@ namespace SyvaBex.Common
                             TypeConverter converter = TypeDescriptor.GetConverter(desc.PropertyType);
                             System.Collections.Comparer c = new Comparer(System.Globalization.CultureInfo.InvariantCulture);
                             int compareResult = c.Compare(value, converter.ConvertFromInvariantString(sValue));
-                            // This relies on Compare returning exactly -1, 0 or 1, which holds for
-                            // the built-in primitive types.
                             if (compareResult == 0 && op == '=')
                             {
                                 result.Add(t);
                             }
-                            else if (compareResult == -1 && op == '<')
+                            else if (compareResult < 0 && op == '<')
                             {
                                 result.Add(t);
                             }
-                            else if (compareResult == 1 && op == '>')
+                            else if (compareResult > 0 && op == '>')
                             {
                                 result.Add(t);
                             }

@@ -443,13 +443,11 @@ namespace SyvaBex.Types.Collections
 							IComparer comparer = new Comparer(System.Globalization.CultureInfo.InvariantCulture);
 							int r = comparer.Compare(a, converter.ConvertFromInvariantString(value));
 
-							// Only exact -1 and 1 are tested, so the filter depends on the
-							// comparer returning exactly those values.
 							if (r == 0 && op == '=')
 								l.Add(t);
-							else if (r == -1 && op == '<')
+							else if (r < 0 && op == '<')
 								l.Add(t);
-							else if (r == 1 && op == '>')
+							else if (r > 0 && op == '>')
 								l.Add(t);
 						}
 					}

@@ -200,12 +200,15 @@ namespace SyvaBex.Types
 	public class Obj : ObjBase
 	{
 		/// <summary>
-		/// Results are cached per type in a static dictionary with no locking.
+		/// Results are cached per type in a static dictionary, locked around each access.
 		/// </summary>
 		public static System.ComponentModel.PropertyDescriptorCollection GetDataFieldPropertyDescriptors(Type t)
 		{
-			if (propsDict.ContainsKey(t))
-				return propsDict[t];
+			lock (propsDict)
+			{
+				if (propsDict.ContainsKey(t))
+					return propsDict[t];
+			}
 
 			System.ComponentModel.PropertyDescriptorCollection pdc = new System.ComponentModel.PropertyDescriptorCollection(new System.ComponentModel.PropertyDescriptor[0]);
 			foreach (System.ComponentModel.PropertyDescriptor prop in System.ComponentModel.TypeDescriptor.GetProperties(t))
@@ -220,7 +223,8 @@ namespace SyvaBex.Types
 				}
 			}
 
-			propsDict.Add(t, pdc);
+			lock (propsDict)
+				propsDict[t] = pdc;
 			return pdc;
 		}
 

@@ -456,10 +456,7 @@ namespace SyvaBex.Types
 		{
 			try
 			{
-				// The default is formatted with the current culture's date separator; if that
-				// differs from "/", the parse below fails and the catch returns the default's
-				// date.
-				string s = ReadString(propName, defValue.ToString("yyyy/MM/dd")).Trim();
+				string s = ReadString(propName, defValue.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture)).Trim();
 				int lastSpacePos = s.LastIndexOf(" ");
 				// Drops anything after the last space, so text written as "yyyy/MM/dd HH:mm:ss"
 				// still reads as a date.
@@ -474,7 +471,7 @@ namespace SyvaBex.Types
 		{
 			try
 			{
-				string s = ReadString(propName, defValue.ToString("yyyy/MM/dd HH:mm:ss")).Trim();
+				string s = ReadString(propName, defValue.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture)).Trim();
 				return DateTime.ParseExact(s, "yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
 			}
 			catch { return defValue; }
@@ -610,7 +607,7 @@ namespace SyvaBex.Types
 		/// </summary>
 		public override double ReadDouble(string propName, double defValue)
 		{
-			try { return double.Parse(ReadString(propName, defValue.ToString()), CultureInfo.InvariantCulture); }
+			try { return double.Parse(ReadString(propName, defValue.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture); }
 			catch { return defValue; }
 		}
 
@@ -620,7 +617,7 @@ namespace SyvaBex.Types
 		/// </summary>
 		public override float ReadFloat(string propName, float defValue)
 		{
-			try { return float.Parse(ReadString(propName, defValue.ToString()), CultureInfo.InvariantCulture); }
+			try { return float.Parse(ReadString(propName, defValue.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture); }
 			catch { return defValue; }
 		}
 
@@ -630,7 +627,7 @@ namespace SyvaBex.Types
 		/// </summary>
 		public override decimal ReadDecimal(string propName, decimal defValue)
 		{
-			try { return decimal.Parse(ReadString(propName, defValue.ToString()), CultureInfo.InvariantCulture); }
+			try { return decimal.Parse(ReadString(propName, defValue.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture); }
 			catch { return defValue; }
 		}
 

@@ -130,28 +130,33 @@ namespace SyvaBex.Types
 		}
 
 		/// <summary>
-		/// Overwrites the file. An exception here leaves the writer open.
+		/// Overwrites the file. The writer is closed even when writing fails.
 		/// </summary>
 		protected virtual void SaveSettings(string filePath)
 		{
 			XmlWriterSettings set = new XmlWriterSettings();
 			XmlWriter w = XmlWriter.Create(filePath, set);
-
-			w.WriteStartDocument();
-			w.WriteStartElement("Config-root");
-			foreach (KeyValuePair<string, SettingsSection> kvp in sections)
+			try
 			{
-				w.WriteStartElement("Section");
-				w.WriteAttributeString("Name", kvp.Key);
+				w.WriteStartDocument();
+				w.WriteStartElement("Config-root");
+				foreach (KeyValuePair<string, SettingsSection> kvp in sections)
+				{
+					w.WriteStartElement("Section");
+					w.WriteAttributeString("Name", kvp.Key);
 
-				ObjectReaderWriter wr = ObjectReaderWriter.CreateXmlWriter(w);
-				kvp.Value.WriteTo(wr);
+					ObjectReaderWriter wr = ObjectReaderWriter.CreateXmlWriter(w);
+					kvp.Value.WriteTo(wr);
+					w.WriteEndElement();
+				}
 				w.WriteEndElement();
+				w.WriteEndDocument();
+				w.Flush();
 			}
-			w.WriteEndElement();
-			w.WriteEndDocument();
-			w.Flush();
-			w.Close();
+			finally
+			{
+				w.Close();
+			}
 		}
 	}
 }

@@ -202,9 +202,7 @@ namespace SyvaBex.Common
             {
                 using (DDEExec dde = new DDEExec(DDEApplication, DDETopic))
                 {
-                    // The path is inserted without quotes, so a path containing spaces or
-                    // parentheses may be parsed wrongly by the reader.
-                    dde.DDEExecute(string.Format("[DDEFilePrint({0})]", filePath), 4000);
+                    dde.DDEExecute(string.Format("[FilePrint(\"{0}\")]", filePath), 4000);
                     return true;
                 }
             }
@@ -222,7 +220,7 @@ namespace SyvaBex.Common
             {
                 using (DDEExec dde = new DDEExec(DDEApplication, DDETopic))
                 {
-                    dde.DDEExecute(string.Format("[DDEFilePrintEx({0})]", filePath), 4000);
+                    dde.DDEExecute(string.Format("[FilePrintEx(\"{0}\")]", filePath), 4000);
                     return true;
                 }
             }
@@ -244,7 +242,7 @@ namespace SyvaBex.Common
             {
                 using (DDEExec dde = new DDEExec(DDEApplication, DDETopic))
                 {
-                    dde.DDEExecute(string.Format("[FilePrintSilentEx({0})]", filePath), 4000);
+                    dde.DDEExecute(string.Format("[FilePrintSilentEx(\"{0}\")]", filePath), 4000);
                     return true;
                 }
             }

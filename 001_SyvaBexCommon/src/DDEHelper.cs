@@ -58,6 +58,7 @@ namespace SyvaBex.Common
 		IntPtr hApp = IntPtr.Zero;
 		IntPtr hTopic = IntPtr.Zero;
 		IntPtr hConv = IntPtr.Zero;
+		static DdeCallbackDelegate callback = new DdeCallbackDelegate(DdeCallback);
 
 		/// <summary>
 		/// Throws if DDE cannot start or if no server answers for this application and topic pair;
@@ -68,7 +69,7 @@ namespace SyvaBex.Common
 			try
 			{
 				// Initialize DDE
-				if (DdeInitialize(out id, new DdeCallbackDelegate(DdeCallback), APPCMD_CLIENTONLY, 0) != 0 || id == 0)
+				if (DdeInitialize(out id, callback, APPCMD_CLIENTONLY, 0) != 0 || id == 0)
 					throw (new Exception("DDE Initialization failed"));
 
 				// Create string handles for application & topic
@@ -90,7 +91,8 @@ namespace SyvaBex.Common
 
 		/// <summary>
 		/// The command is sent as ASCII bytes, so any non-ASCII character becomes '?'. The timeout
-		/// is in milliseconds, and a returned data handle is freed at once.
+		/// is in milliseconds, and a returned data handle is freed at once. Throws if the server
+		/// rejects the command or does not answer in time.
 		/// </summary>
 		public void DDEExecute(string command, int timeout)
 		{
@@ -99,8 +101,9 @@ namespace SyvaBex.Common
 
 			int nResult = 0;
 			IntPtr result = DdeClientTransaction(data, data.Length, hConv, IntPtr.Zero, 0, XTYP_EXECUTE, timeout, out nResult);
-			if (result != IntPtr.Zero)
-				DdeFreeDataHandle(result);
+			if (result == IntPtr.Zero)
+				throw (new Exception("DDE command failed"));
+			DdeFreeDataHandle(result);
 		}
 
 		#region IDisposable Members

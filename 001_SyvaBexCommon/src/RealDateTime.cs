@@ -6,7 +6,7 @@ namespace SyvaBex.Common {
     /// </summary>
     public static class RealDateTime {
         /// <summary>
-        /// Date that AdjustDate uses; it is set only by Start and does not advance.
+        /// Date that AdjustDate uses; Start sets it and AdjustDate moves it to Now.
         /// </summary>
         private static DateTime current; //the updated current time
         private static DateTime startDateTime;  //when we called Startup
@@ -38,7 +38,8 @@ namespace SyvaBex.Common {
         /// <param name="t">a datetime whose the new date to be adjusted</param>
         /// <returns></returns>
         public static DateTime AdjustDate(DateTime t) {
-            // Keeps the time of day of t and takes the date from when Start was called.
+            // Keeps the time of day of t and takes the date from the current real time.
+            current = Now;
             return new DateTime(current.Year, current.Month, current.Day, t.Hour, t.Minute, t.Second, t.Millisecond);
         }
         /// <summary>

@@ -74,7 +74,7 @@ namespace SyvaBex.Common {
         public string ReadString(string name, string defValue) {
             try {
                 // GetValue returns null when the key itself is missing, not defValue.
-                return (string)Registry.GetValue(RegRoot, name, defValue);
+                return (string)Registry.GetValue(RegRoot, name, defValue) ?? defValue;
             }
             catch {
                 return defValue;

@@ -18,7 +18,7 @@ namespace SyvaBex.Common.Business
         private Dictionary<string, string> result;
 
         /// <summary>
-        /// If the dialog is cancelled, result keeps its value from an earlier call.
+        /// If the dialog is cancelled, result stays null.
         /// </summary>
         private void Thread(object data)
         {                      
@@ -147,12 +147,10 @@ namespace SyvaBex.Common.Business
             System.Threading.Thread t = new System.Threading.Thread(new ParameterizedThreadStart(Thread));
             // The dialog runs on its own thread, which needs STA to host Windows Forms.
             t.SetApartmentState(ApartmentState.STA);
+            result = null;
             t.Start(cif);
 
-            // 500 rounds of at least 10 ms each gives about five seconds, after which whatever is
-            // in result so far is returned while the dialog thread may keep running.
-            int iCounter = 500;
-
+            // Waits until the dialog thread ends, so result holds what the dialog returned.
             while (t.IsAlive)
             {
                 try
@@ -168,8 +166,6 @@ namespace SyvaBex.Common.Business
                 }
                 catch
                 { }
-                if (--iCounter <= 0)
-                    break;
             }
 
             return result;

@@ -104,7 +104,7 @@
                  recipDesc.lpEntryID = IntPtr.Zero;
                  IntPtr ptr = IntPtr.Add(msg.lpRecips, r * size);
                  // fDeleteOld is false because the new block holds no earlier structure; the
-                 // strings marshalled here are freed by neither call in the finally block.
+                 // strings marshalled here are destroyed in the finally block.
                  Marshal.StructureToPtr(recipDesc, ptr, false);
              }
          }
@@ -157,10 +157,20 @@
            // The buffers are freed whether or not sending succeeded, since MAPISendMail finishes
            // with them before it returns.
            if (msg.lpRecips != IntPtr.Zero)
+           {
+              for (int r = 0; r < msg.nRecipCount; r++)
+                  Marshal.DestroyStructure(IntPtr.Add(msg.lpRecips, r * Marshal.SizeOf(typeof(MapiRecipDesc))),
+                      typeof(MapiRecipDesc));
               Marshal.FreeHGlobal(msg.lpRecips);
+           }
         
           if (msg.lpFiles != IntPtr.Zero)
+          {
+              for (int a = 0; a < msg.nFileCount; a++)
+                  Marshal.DestroyStructure(IntPtr.Add(msg.lpFiles, a * Marshal.SizeOf(typeof(MapiFileDesc))),
+                      typeof(MapiFileDesc));
               Marshal.FreeHGlobal(msg.lpFiles);
+          }
          }
       }
 

@@ -214,6 +214,7 @@ namespace SyvaBex.Common.FS
 		void worker_DoWork(object sender, DoWorkEventArgs e)
 		{
 			BuildFilter();
+			WorkerFireStarted();
 			WorkerGetFilesFromFolder(rootFolder, subfolders);
 		}
 
@@ -230,7 +231,7 @@ namespace SyvaBex.Common.FS
 			}
 
 			if (e.UserState is EventArgs)
-				WorkerFireStarted();
+				OnFileSearchStarted(this, (e.UserState as EventArgs));
 		}
 
 		void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)

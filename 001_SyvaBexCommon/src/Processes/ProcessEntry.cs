@@ -32,7 +32,7 @@ namespace SyvaBex.Common.Processes{
 			try{
 				Process p = sender as Process;
 				try{
-					exitDate = p.ExitTime;
+					exitDate = RealDateTime.TranslateDate( p.ExitTime );
 				}
 				catch{
 					exitDate = RealDateTime.Now;

@@ -109,17 +109,18 @@ namespace SyvaBex.Common.Processes
                 {
                     // Every tracked entry whose id matches is credited and raises its own Activity
                     // event.
-                    foreach (ProcessEntry entry in entries)
-                    {
-                        if (entry.ProcessId == routinePid)
+                    lock (entries)
+                        foreach (ProcessEntry entry in entries)
                         {
-                            // Integer division. A period of 2000 adds 2 seconds, 1500 adds 1, and
-                            // anything under 1000 adds 0.
-                            entry.ActiveSeconds += period / 1000;
+                            if (entry.ProcessId == routinePid)
+                            {
+                                // Integer division. A period of 2000 adds 2 seconds, 1500 adds 1,
+                                // and anything under 1000 adds 0.
+                                entry.ActiveSeconds += period / 1000;
 
-                            FireActivity(entry);
+                                FireActivity(entry);
+                            }
                         }
-                    }
                 }
             }
             catch
@@ -210,15 +211,16 @@ namespace SyvaBex.Common.Processes
         {
             try
             {
-                if (!entries.Contains(entry))
-                {
-                    entries.Add(entry);
+                lock (entries)
+                    if (!entries.Contains(entry))
+                    {
+                        entries.Add(entry);
 
-                    if (fire)
-                        FireStart(entry);
+                        if (fire)
+                            FireStart(entry);
 
-                    return true;
-                }
+                        return true;
+                    }
 
                 return false;
             }
@@ -233,8 +235,9 @@ namespace SyvaBex.Common.Processes
             try
             {
                 // Exited is raised only when the entry was actually in the list.
-                if (entries.Remove(entry))
-                    FireExited(entry);
+                lock (entries)
+                    if (entries.Remove(entry))
+                        FireExited(entry);
             }
             catch
             {

@@ -130,10 +130,12 @@ namespace SyvaBex.Common.Scripting
             cp.Evidence = Assembly.GetEntryAssembly().Evidence;
             this.cr = this.codeDom.CompileAssemblyFromSource(cp, sources);
 
-            // Any compiler error, warnings included, aborts construction; only the first error's
-            // text is reported.
-            if(cr == null || cr.Errors.Count > 0)
-                throw new Exception(cr.Errors[0].ErrorText);
+            // Any compiler error aborts construction, warnings do not; only the first error's text
+            // is reported.
+            if(cr == null || cr.Errors.HasErrors)
+                foreach (CompilerError error in cr.Errors)
+                    if (!error.IsWarning)
+                        throw new Exception(error.ErrorText);
         }
         /// <summary>
         /// With this constructor nothing is compiled and every lookup uses the given assembly.

@@ -51,11 +51,16 @@ namespace SyvaBex.Common.Winfax
                 retVal = FaxCompleteJobParams(out jobPtr,
                     out cpPtr);
 
+                if (retVal == 0)
+                {
+                    faxJob = new FAX_JOB_PARAM();
+                    faxCoverPage = new FAX_COVERPAGE_INFO();
+                    return false;
+                }
+
                 faxJob = (FAX_JOB_PARAM)Marshal.PtrToStructure(jobPtr, typeof(FAX_JOB_PARAM));
                 faxCoverPage = (FAX_COVERPAGE_INFO)Marshal.PtrToStructure(cpPtr, typeof(FAX_COVERPAGE_INFO));
 
-                // The structures are read even when retVal is zero, so callers must check the
-                // returned flag before using them.
                 return retVal > 0 ? true : false;
             }
             finally

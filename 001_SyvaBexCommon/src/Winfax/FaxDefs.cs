@@ -34,11 +34,8 @@ namespace SyvaBex.Common.Winfax
         public uint Subject; // zero-terminated string
         public uint Note; // zero-terminated string
 
-        /// <summary>
-        /// A single byte only, not the full SYSTEMTIME this stands for.
-        /// </summary>
-        public byte StartTime; // SYSTEMTIME
-        public byte EndTime; // SYSTEMTIME
+        public SYSTEMTIME StartTime;
+        public SYSTEMTIME EndTime;
         public uint JobStatus;
         public String RecipientName;
         public String SenderTSID;
@@ -60,10 +57,7 @@ namespace SyvaBex.Common.Winfax
         public string SenderDept;
         public string BillingCode;
         public int ScheduleAction;
-        /// <summary>
-        /// A single byte only, not the full SYSTEMTIME this stands for.
-        /// </summary>
-        public byte ScheduleTime; //SYSTEMTIME scheduleTime
+        public SYSTEMTIME ScheduleTime;
         public int DeliveryReportType;
         public uint DeliveryReportAddress;
         public uint DocumentName;

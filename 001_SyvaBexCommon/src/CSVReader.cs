@@ -16,8 +16,8 @@ namespace SyvaBex.Common
 		public string SepString { get; set; }
 		public CSVReader(string filePath, int nrOfColumns, bool skipFirstLine)
 		{
-			// The file is always read as UTF-7 whatever its real encoding.
-			this.reader = new StreamReader(filePath, Encoding.UTF7);			
+			// The file is read in the system's ANSI code page unless it starts with a byte order mark.
+			this.reader = new StreamReader(filePath, Encoding.Default);			
 			this.NrOfColumns = nrOfColumns;
 			this.SepChar = ';';
 			this.SkipFirstLine = skipFirstLine;

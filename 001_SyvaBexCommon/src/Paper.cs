@@ -297,9 +297,9 @@ namespace SyvaBex.Common
         /// <summary>Gets the width and height, depending on the orientation.</summary>
         public void GetPaperSizeWithOrientation(out int w, out int h)
         {
-            // Portrait returns the stored size. Otherwise the values are swapped, so A4 in
-            // Landscape gives 297 × 210.
-            if (this.orientation == PaperOrientation.Portrait)
+            // The stored size is returned when its shape matches the orientation. Otherwise the
+            // values are swapped, so A4 in Landscape gives 297 × 210.
+            if ((this.orientation == PaperOrientation.Portrait) == (this.width < this.height))
             {
                 w = this.width;
                 h = this.height;

@@ -98,8 +98,8 @@ namespace SyvaBex.Common
 
         private bool IsNumeric(object value)
         {
-            // int, float and double count as Numeric, but NumericValue and ClsType assume decimal,
-            // so an int stored here makes NumericValue throw InvalidCastException.
+            // int, float and double count as Numeric; they are stored as decimal, the type that
+            // NumericValue and ClsType use.
             return value.GetType() == typeof(int) || value.GetType() == typeof(decimal) || value.GetType() == typeof(float) || value.GetType() == typeof(double);
         }
 
@@ -121,6 +121,7 @@ namespace SyvaBex.Common
             else if (IsNumeric(value))
             {
                 this.type = PropertyType.Numeric;
+                value = Convert.ToDecimal(value);
             }
             else if (IsYesNo(value))
             {
@@ -191,7 +192,7 @@ namespace SyvaBex.Common
                 }
                 else if (IsNumeric(value) && (this.type == PropertyType.Numeric))
                 {
-                    this.value = value;
+                    this.value = Convert.ToDecimal(value);
                 }
                 else if (IsDate(value) && (this.type == PropertyType.Date))
                 {

@@ -1215,12 +1215,13 @@ namespace SyvaBex.Common {
 
 		//Return (input Decimal) after pruning all extra "0"s (zeros) after decimal point
 		public static decimal AdjustDecimal(decimal d, char decimalPointSep) {
-			string temp = d.ToString(CultureInfo.InvariantCulture);
+			NumberFormatInfo format = new NumberFormatInfo { NumberDecimalSeparator = decimalPointSep.ToString() };
+			string temp = d.ToString(format);
 			int pos = temp.LastIndexOf(decimalPointSep);
 			if (pos > 0) {
 				temp = temp.TrimEnd('0');
 			}
-			return decimal.Parse(temp, CultureInfo.InvariantCulture);
+			return decimal.Parse(temp, format);
 		}
 
 		public static void EnableControls(bool enable, params object[] controls) {

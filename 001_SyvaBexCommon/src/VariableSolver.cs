@@ -116,8 +116,8 @@ namespace SyvaBex.Common
                             if (replaceUnsolvedWithEmpty)
                                 result = result.Substring(0, s) + result.Substring(e + 1);
                             // An unresolved token left in place is skipped whole; when it was
-                            // removed, e+1 may jump past text that followed it.
-                            start = e + 1;
+                            // removed, scanning resumes where it stood.
+                            start = replaceUnsolvedWithEmpty ? s : e + 1;
                         }
                         // Stops once the scan position reaches the end of the string.
                         if (start >= result.Length)

@@ -81,8 +81,8 @@ namespace SyvaBex.Common.Business
         {
             if (!Check(iban)) return false;
 
-            // bic is compared with the four characters that follow the first four.
-            return iban.Replace(" ", "").ToUpper().Substring(4, 4) == bic.ToUpper();
+            // bic must start with the four characters that follow the first four.
+            return bic.ToUpper().StartsWith(iban.Replace(" ", "").ToUpper().Substring(4, 4), StringComparison.Ordinal);
         }
 
         public static string Format(string iban)

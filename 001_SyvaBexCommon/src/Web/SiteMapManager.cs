@@ -183,7 +183,8 @@ namespace SyvaBex.Common.Web
 
                     int index = currentFile.LastIndexOf('.');
                     string fileFormat = Path.GetFileNameWithoutExtension(currentFile) + "[??-??]" + Path.GetExtension(currentFile);
-                    string[] files = Directory.GetFiles(Path.GetDirectoryName(currentFile), fileFormat);
+                    string folder = Path.GetDirectoryName(currentFile);
+                    string[] files = Directory.Exists(folder) ? Directory.GetFiles(folder, fileFormat) : new string[0];
                     foreach (string file in files)
                     {
                         index = file.IndexOf('[');

@@ -22,14 +22,13 @@ namespace SyvaBex.Common.Web
         public override void ReadFromXml(XmlElement e)
         {
             this.Clear();
-            // Casting each child to XmlElement throws if the element contains comments or text
-            // nodes.
-            foreach (XmlElement ce in e.ChildNodes)
+            // Comments, text and other non-element children are skipped.
+            foreach (XmlNode ce in e.ChildNodes)
             {
-                if (ce.Name == "SiteMapNode")
+                if (ce.NodeType == XmlNodeType.Element && ce.Name == "SiteMapNode")
                 {
                     SiteMapNode node = new SiteMapNode();
-                    node.ReadFromXml(ce);
+                    node.ReadFromXml(ce as XmlElement);
                     this.Add(node);
                 }
             }

@@ -33,8 +33,8 @@ namespace SyvaBex.Common.Web
 				System.Web.SessionState.HttpSessionState session = System.Web.HttpContext.Current.Session;
 				System.Web.HttpServerUtility server = System.Web.HttpContext.Current.Server;
 				// The site map is cached per session, not per application, so each visitor loads
-				// the XML file once. If the load fails, null is stored and the next access tries
-				// again. Callers then get null.
+				// the XML file once. If the load fails, null is stored, the error is passed on and
+				// the next access tries again.
 				if (session["SiteMapManager"] == null)
 				{
 					string path;
@@ -45,7 +45,7 @@ namespace SyvaBex.Common.Web
 						siteMapManager.LoadFromXml(path);
 						session["SiteMapManager"] = siteMapManager;
 					}
-					catch { session["SiteMapManager"] = null; }
+					catch { session["SiteMapManager"] = null; throw; }
 				}
 				return session["SiteMapManager"] as SiteMapManager;
 			}
@@ -221,7 +221,7 @@ namespace SyvaBex.Common.Web
 				case SiteMapNodeType.Bottom: bottomMenuVisible = true; break;
 				case SiteMapNodeType.Language: break;
 			}
-			// 0 means the node has no children. SecondNodeID is then left unchanged.
+			// 0 means the node has no children. SecondNodeID is then cleared.
 			int secondNodeID = 0;
 			if (currentNode.ChildNodes.Count > 0)
 				secondNodeID = currentNode.ChildNodes[0].NodeID;
@@ -257,6 +257,8 @@ namespace SyvaBex.Common.Web
 			Session["CurrentNodeID"] = currentNode.NodeID.ToString();
 			if (secondNodeID != 0)
 				Session["SecondNodeID"] = secondNodeID.ToString();
+			else
+				Session["SecondNodeID"] = null;
 			// A null or empty language keeps whatever RequestLanguage the session already holds.
 			if (lang != null && lang != "")
 				Session["RequestLanguage"] = lang;
@@ -440,8 +442,7 @@ namespace SyvaBex.Common.Web
 					(Session["RequestLanguage"] != null ? Session["RequestLanguage"].ToString() : null));
 
 				// A node with no HTML file of its own shows its first child's file and name
-				// instead. SecondNodeID is only overwritten when a node has children, so it can
-				// hold a child of an earlier node in this session.
+				// instead.
 				if (path == "" && Session["SecondNodeID"] != null)
 				{
 					SiteMapNode node2 = SiteMapManager.GetNodeByID(

@@ -25,8 +25,11 @@ namespace SyvaBex.Common.DataSetDesign
             tab.TabPages.Clear();
             btnNewTable.Click += delegate(object sender, EventArgs e)
             {
-                // The name uses the current table count, so a set with two tables gets "Table2".
+                // The name uses the current table count, so a set with two tables gets "Table2";
+                // a name already taken moves on to the next free number.
                 string tableName = string.Format("Table{0}", sds.DataSet.Tables.Count);
+                for (int n = sds.DataSet.Tables.Count + 1; sds.DataSet.Tables.Contains(tableName); n++)
+                    tableName = string.Format("Table{0}", n);
 
                 DataTable dt = new DataTable(tableName);
                 sds.DataSet.Tables.Add(dt);

@@ -80,6 +80,7 @@ namespace SyvaBex.Common.UI.Components
                 if(resv)
                     OnValueChanged(new EventArgs());
             }
+            base.OnValidating(e);
         }
 
 
@@ -157,9 +158,9 @@ namespace SyvaBex.Common.UI.Components
             try
             {
                 decimal dummy = 0;
-                // Parses the current text with the invariant culture, unlike OnValidating, which
-                // uses the current culture; unparsable text gives 0.
-                if (decimal.TryParse(this.Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out dummy))
+                // Parses the current text with the current culture, as OnValidating and the Value
+                // setter do; unparsable text gives 0.
+                if (decimal.TryParse(this.Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentCulture, out dummy))
                     return dummy;
             }
             catch

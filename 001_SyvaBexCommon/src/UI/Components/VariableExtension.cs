@@ -56,6 +56,16 @@ namespace SyvaBex.Common.UI.Components
             this.contextMenu.ItemClicked += new ToolStripItemClickedEventHandler(contextMenu_ItemClicked);
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                this.Button = null;
+                this.contextMenu.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         [Browsable(true)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public Button Button

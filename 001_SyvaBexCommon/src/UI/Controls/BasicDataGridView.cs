@@ -60,9 +60,7 @@ namespace SyvaBex.Common.UI.Controls
         {
             if (this.mouseDown)
             {
-                // A move of more than 2 pixels on either axis starts the drag; smaller moves only
-                // update the reference point, so a slow creep of 1 pixel per event never reaches
-                // the threshold.
+                // A move of more than 2 pixels on either axis from the press starts the drag.
                 if (Math.Abs(e.X - this.xDrag) > 2 || Math.Abs(e.Y - this.yDrag) > 2)
                 {
                     // Disarm before DoDragDrop, which blocks until the drop ends, so the release
@@ -75,11 +73,6 @@ namespace SyvaBex.Common.UI.Controls
                     // The base handler is skipped for this move so the grid does not also treat it
                     // as a selection drag.
                     return;
-                }
-                else
-                {
-                    this.xDrag = e.X;
-                    this.yDrag = e.Y;
                 }
             }
             base.OnMouseMove(e);
@@ -123,11 +116,11 @@ namespace SyvaBex.Common.UI.Controls
 
         public void ClearObjects()
         {
-            // The old BindingSource is emptied and disposed, so a caller-supplied collection bound
-            // to it is cleared too.
+            // The old BindingSource is detached and disposed; a caller-supplied collection bound
+            // to it keeps its items.
             if (this.BindingSource != null)
             {
-                this.BindingSource.Clear();
+                this.BindingSource.DataSource = null;
                 this.BindingSource.Dispose();
             }
             this.DataSource = null;
@@ -193,8 +186,8 @@ namespace SyvaBex.Common.UI.Controls
                         }
                         break;
                     default:
-                        // For a type outside the four handled ones, column is still null here, so
-                        // this line throws NullReferenceException.
+                        // A type outside the four handled ones gets a plain text column of objects.
+                        column = new DataGridViewTextBoxColumn();
                         column.ValueType = typeof(object);
                         break;
                 }

@@ -129,6 +129,8 @@ namespace SyvaBex.Common.UI.Controls
             {
                 this.objects = value;
                 this.FillTree();
+                // FillTree uses up the list while placing items, so the assigned list is put back.
+                this.objects = value;
             }
         }
 

@@ -57,8 +57,6 @@ namespace SyvaBex.Common.UI.Controls
             base.OnPaint(e);
             try
             {
-                color1 = SystemColors.ActiveCaption;
-                color2 = SystemColors.InactiveCaption;
                 // A line of lineHeight pixels is drawn just below the label across the full width.
                 // LinearGradientBrush throws on a zero width, and the catch then skips the line.
                 Rectangle rect = new Rectangle(0, label.Bottom + this.Margin.Top, this.Width, lineHeight);

@@ -23,13 +23,13 @@ namespace SyvaBex.Common.UI.Controls {
 				rLandscape.Checked = !rPortrait.Checked;
 			};
 			rPortrait.CheckedChanged += delegate( object c, EventArgs d ) {
-				if( locked )
+				if( locked || !rPortrait.Checked )
 					return;
 				SelectedPaper.Orientation = rPortrait.Checked ? PaperOrientation.Portrait : PaperOrientation.Landscape;
 				OnPaperChanged( new EventArgs() );
 			};
-			rPortrait.CheckedChanged += delegate( object c, EventArgs d ) {
-				if( locked )
+			rLandscape.CheckedChanged += delegate( object c, EventArgs d ) {
+				if( locked || !rLandscape.Checked )
 					return;
 				SelectedPaper.Orientation = rLandscape.Checked ? PaperOrientation.Landscape : PaperOrientation.Portrait;
 				OnPaperChanged( new EventArgs() );

@@ -132,7 +132,7 @@ namespace SyvaBex.Common.UI.Controls
                             cb.AutoCompleteSource = AutoCompleteSource.ListItems;
                             toAnchor.Add(cb);
                             // Selection is by the stored object itself, so a value that is not in
-                            // the list leaves nothing selected.
+                            // the list leaves nothing selected, and leaving the box then keeps it.
                             cb.SelectedItem = p.Value;
                             cb.Location = new Point(x + X + x, y);
                             cb.Tag = p;
@@ -140,7 +140,8 @@ namespace SyvaBex.Common.UI.Controls
                             {
                                 ComboBox cb2 = s2 as ComboBox;
                                 Property pp = cb2.Tag as Property;
-                                pp.Value = cb2.SelectedItem;
+                                if (cb2.SelectedItem != null)
+                                    pp.Value = cb2.SelectedItem;
                             };
                             cb.Width = w;
                             toP = cb;
@@ -157,17 +158,23 @@ namespace SyvaBex.Common.UI.Controls
                             cb.AutoCompleteMode = AutoCompleteMode.Suggest;
                             cb.AutoCompleteSource = AutoCompleteSource.ListItems;
                             toAnchor.Add(cb);
-                            // Text and numeric properties with a fixed list store the typed text
-                            // as a string, even for numeric ones; only the plain text box parses
-                            // numbers.
-                            cb.Text = p.HasValue ? p.Value.ToString() : "";
+                            // Text properties with a fixed list store the typed text as a string;
+                            // numeric ones parse it with the invariant culture, as the plain text
+                            // box does.
+                            cb.Text = p.HasValue ? Convert.ToString(p.Value, CultureInfo.InvariantCulture) : "";
                             cb.Location = new Point(x + X + x, y);
                             cb.Tag = p;
                             cb.Validated += delegate(object s2, EventArgs e2)
                             {
                                 ComboBox cb2 = s2 as ComboBox;
                                 Property pp = cb2.Tag as Property;
-                                pp.Value = cb2.Text;
+                                decimal d = 0;
+                                if (pp.Type != PropertyType.Numeric)
+                                    pp.Value = cb2.Text;
+                                else if (decimal.TryParse(cb2.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out d))
+                                    pp.Value = d;
+                                else
+                                    MessageBox.Show("The number format is not valid", "Properties", MessageBoxButtons.OK, MessageBoxIcon.Information);
                             };
                             cb.Width = w;
                             toP = cb;
@@ -176,7 +183,7 @@ namespace SyvaBex.Common.UI.Controls
                         {
                             TextBox tb = new TextBox();
                             toAnchor.Add(tb);
-                            tb.Text = p.HasValue ? p.Value.ToString() : "";
+                            tb.Text = p.HasValue ? Convert.ToString(p.Value, CultureInfo.InvariantCulture) : "";
                             tb.Location = new Point(x + X + x, y);
                             tb.Tag = p;
                             tb.Validated += delegate(object s2, EventArgs e2)
@@ -186,8 +193,8 @@ namespace SyvaBex.Common.UI.Controls
                                 if (pp.Type == PropertyType.Numeric)
                                 {
                                     decimal d = 0;
-                                    // Parsing uses the invariant culture, so the decimal point is
-                                    // always '.', whatever the user's regional settings are. On
+                                    // Shown and parsed with the invariant culture, so the decimal point
+                                    // is always '.', whatever the user's regional settings are. On
                                     // failure the old value stays and the text is selected for
                                     // correction.
                                     if (decimal.TryParse(tb2.Text, NumberStyles.Number, CultureInfo.InvariantCulture, out d))

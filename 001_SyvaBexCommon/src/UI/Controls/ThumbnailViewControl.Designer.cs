@@ -425,7 +425,7 @@ namespace SyvaBex.Common.UI.Controls
                         this.collection.ThumbnailViewControl.FireSelectionChanged(this);
 
                     if (this.collection != null)
-                        this.collection.ThumbnailViewControl.ScrollControlIntoView(this.control);
+                        this.collection.ThumbnailViewControl.Flow.ScrollControlIntoView(this.control);
                 }
             }
         }

@@ -140,9 +140,7 @@ namespace SyvaBex.Common.UI.Controls
             if (e.Button == System.Windows.Forms.MouseButtons.Left
                 && draggedNode != null)
             {
-                // Below the system drag threshold the reference point follows the cursor. The
-                // threshold therefore applies to the step between two move events, not to the
-                // total distance from the press.
+                // The system drag threshold applies to the total distance from the press.
                 if (Math.Abs(e.X - lastPosition.X) >= SystemInformation.DragSize.Width ||
                     Math.Abs(e.Y - lastPosition.Y) >= SystemInformation.DragSize.Height)
                 {
@@ -150,8 +148,6 @@ namespace SyvaBex.Common.UI.Controls
                     // type. DoDragDrop returns only when the drag ends.
                     this.DoDragDrop(new InternalDragFormat(draggedNode), DragDropEffects.All);
                 }
-                else
-                    lastPosition = e.Location;
             }
         }
 
@@ -215,23 +211,28 @@ namespace SyvaBex.Common.UI.Controls
                 tnHighligh.BackColor = SystemColors.Highlight;
             }
             else
+            {
+                if (tnHighligh != null)
+                    tnHighligh.BackColor = Color.White;
                 tnHighligh = null;
+            }
         }
         /// <summary>
-        /// Formats are tried in collection order and the first match wins. A format qualifies only
-        /// if its effect covers every effect the source offers. For example, a source offering Copy
-        /// with a format allowing Copy|Move is accepted, and Effect becomes Copy|Move.
+        /// Formats are tried in collection order and the first match wins. A format qualifies if it
+        /// allows an effect the source offers, and Effect becomes the effects both allow. For
+        /// example, a source offering All with a format allowing Move is accepted, and Effect
+        /// becomes Move.
         /// </summary>
         protected virtual bool ProcessDrag(DragEventArgs e)
         {
             foreach (TreeControlDropFormat df in this.AllowedDropFormat)
             {
-                if ((e.AllowedEffect & df.AllowedEffect) == e.AllowedEffect)
+                if ((e.AllowedEffect & df.AllowedEffect) != DragDropEffects.None)
                 {
                     if ((df.IsFormat && e.Data.GetDataPresent(df.FormatName))
                         || (df.IsType && e.Data.GetDataPresent(df.FormatType)))
                     {
-                        e.Effect = df.AllowedEffect;
+                        e.Effect = e.AllowedEffect & df.AllowedEffect;
                         return true;
                     }
                 }
@@ -321,7 +322,7 @@ namespace SyvaBex.Common.UI.Controls
             return tcdf != null
                    && ((this.IsFormat && tcdf.formatName == formatName)
                    ||
-                   (this.IsType && tcdf.formatType.FullName == formatType.FullName));
+                   (this.IsType && tcdf.IsType && tcdf.formatType.FullName == formatType.FullName));
         }
         /// <summary>
         /// Hashes the same key Equals compares, so equal formats hash alike.

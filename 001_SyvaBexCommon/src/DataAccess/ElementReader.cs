@@ -55,7 +55,7 @@ namespace SyvaBex.Common.DataAccess {
       }
 
       public bool GetBool(string column, bool defaultValue) {
-         return GetBool(column, false, defaultValue);
+         return GetBool(column, this.attribute, defaultValue);
       }
 
       public bool GetBool(string column) {
@@ -78,7 +78,7 @@ namespace SyvaBex.Common.DataAccess {
       }
 
       public DateTime GetDateTime(string column, DateTime defaultValue) {
-         return GetDateTime(column, false, defaultValue);
+         return GetDateTime(column, this.attribute, defaultValue);
       }
 
       public DateTime GetDateTime(string column) {
@@ -91,7 +91,7 @@ namespace SyvaBex.Common.DataAccess {
       }
 
       public int GetInt32(string column, int defaultValue) {
-         return GetInt32(column, false, defaultValue);
+         return GetInt32(column, this.attribute, defaultValue);
       }
 
       public int GetInt32(string column) {
@@ -118,7 +118,7 @@ namespace SyvaBex.Common.DataAccess {
       }
 
       public decimal GetDecimal(string column, decimal defaultValue) {
-         return GetDecimal(column, false, defaultValue);
+         return GetDecimal(column, this.attribute, defaultValue);
       }
 
       public decimal GetDecimal(string column) {

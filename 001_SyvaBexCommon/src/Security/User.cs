@@ -111,15 +111,8 @@ namespace SyvaBex.Common.Security {
       }
 
       public bool Disabled {
-         get { return IsAllowed(UserRights.None); }
-         set {
-            if (value) {
-               this.rights = 0;
-            }
-            else {
-               this.rights = 1;
-            }
-         }
+         get { return !IsAllowed(UserRights.Connect); }
+         set { Enable(UserRights.Connect, !value); }
       }
 
       public UserManager UserManager {

@@ -349,6 +349,8 @@ namespace SyvaBex.Common {
             if (additionalCondition == "") {
                return this.Select(consumeResultCallback);
             }
+            propNames = new string[0];
+            propValues = new object[0];
          }
          try {
             OnDbDataObjectManagerEvent(new DbDataObjectManagerEventArgs<T>(DbDataObjectManagerEventType.Query,
@@ -392,9 +394,15 @@ namespace SyvaBex.Common {
             }
 
             if (!suspendFilter) {
-               if (this.SelectFilter != "" || this.bindingFilter != "") {
+               if (this.SelectFilter != "") {
                   command += ")";
                }
+               if (this.bindingFilter != "") {
+                  command += ")";
+               }
+            }
+            if (propNames.Length == 0) {
+               command = command.Replace(" AND ()", "");
             }
 
             if (!command.EndsWith("(")) {

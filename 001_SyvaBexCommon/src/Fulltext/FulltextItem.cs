@@ -57,6 +57,7 @@ namespace SyvaBex.Common.Fulltext
                 catch
                 {
                     dbe.RollbackTransaction();
+                    throw;
                 }
                 finally
                 {
@@ -99,6 +100,7 @@ namespace SyvaBex.Common.Fulltext
                 catch
                 {
                     dbe.RollbackTransaction();
+                    throw;
                 }
                 finally
                 {
@@ -152,8 +154,8 @@ namespace SyvaBex.Common.Fulltext
         }
 
         /// <summary>
-        /// The select command returns only ItemID and xProps, so reading DocSpec throws here and
-        /// the catch clears the properties read just before it.
+        /// The select command returns only ItemID and xProps, so DocSpec is read on its own and
+        /// stays as it was when the column is missing.
         /// </summary>
         public override void FromDbReader(DbReader dbr)
         {
@@ -161,11 +163,17 @@ namespace SyvaBex.Common.Fulltext
             try
             {
                 props.FromXml(dbr.GetString("xProps"));
-                docSpec=dbr.GetString("DocSpec");
             }
             catch
             {
                 props.Clear();
+            }
+            try
+            {
+                docSpec=dbr.GetString("DocSpec");
+            }
+            catch
+            {
             }
         }
 

@@ -287,7 +287,8 @@ namespace SyvaBex.Common.Fulltext
 
         /// <summary>
         /// Takes one item whose DocSpec is empty or ".props", marks it "processing" in the same
-        /// transaction and returns its ID; 0 means nothing is waiting.
+        /// transaction and returns its ID; 0 means nothing is waiting. The row is locked as it is
+        /// read, and rows locked by another worker are skipped, so no two workers take one item.
         /// </summary>
         public int GetNextScheduled()
         {
@@ -299,7 +300,7 @@ namespace SyvaBex.Common.Fulltext
                     dbe.BeginTransaction();
                     try
                     {
-                        object obj = dbe.ExecuteScalar("select top 1 ItemID from FT where DocSpec='' or DocSpec='.props'");
+                        object obj = dbe.ExecuteScalar("select top 1 ItemID from FT with (rowlock, updlock, readpast) where DocSpec='' or DocSpec='.props'");
                         if (obj != null)
                         {
                             int itemID = Convert.ToInt32(obj);

@@ -31,6 +31,8 @@ namespace SyvaBex.Common.DbTree {
             if (!informationSchemaTable.IsColumnExists("CustomData")) {
               // Existing rows get '' so the not null constraint holds.
               string sql = String.Format("alter table {0} add CustomData xml not null default ''", TableName);
+              if (ConnectionManager.ConnectionType == DbConnectionType.SQLServerCompact)
+                sql = sql.Replace("xml", "ntext");
               exec.ExecuteNonQuery(sql);
             }
           }

@@ -61,9 +61,13 @@ namespace SyvaBex.Common {
             settings.ConformanceLevel = conformanceLevel;
             // Overwrites any existing file at that path.
             XmlWriter writer = XmlWriter.Create(filePath, settings);
-            WriteToXml(writer, true);
-            writer.Flush();
-            writer.Close();
+            try {
+                WriteToXml(writer, true);
+                writer.Flush();
+            }
+            finally {
+                writer.Close();
+            }
         }
         /// <summary>
         /// loads the object from an xml file

@@ -162,9 +162,11 @@ namespace SyvaBex.Common.DataAccess
         #region "ExecuteNonQuery"
         public int ExecuteNonQuery(string commandText, CommandType commandType, string[] paramNames, object[] paramValues)
         {
-            DbCommand cmd = PrepareCommand(commandText, commandType, paramNames, paramValues);
-            int affectedRecords = cmd.ExecuteNonQuery();
-            return affectedRecords;
+            using (DbCommand cmd = PrepareCommand(commandText, commandType, paramNames, paramValues))
+            {
+                int affectedRecords = cmd.ExecuteNonQuery();
+                return affectedRecords;
+            }
         }
 
         public int ExecuteNonQuery(string commandText, CommandType commandType)
@@ -186,8 +188,8 @@ namespace SyvaBex.Common.DataAccess
         #region "ExecuteScalar"
         public object ExecuteScalar(string commandText, CommandType commandType, string[] paramNames, object[] paramValues)
         {
-            DbCommand cmd = PrepareCommand(commandText, commandType, paramNames, paramValues);
-            return cmd.ExecuteScalar();
+            using (DbCommand cmd = PrepareCommand(commandText, commandType, paramNames, paramValues))
+                return cmd.ExecuteScalar();
         }
 
         public object ExecuteScalar(string commandText, CommandType commandType)
@@ -248,8 +250,8 @@ namespace SyvaBex.Common.DataAccess
             string[] lines = this.ParseBatch(batchCommand);
             foreach (string line in lines)
             {
-                DbCommand cmd = this.PrepareCommand(line, CommandType.Text, null, null);
-                cmd.ExecuteNonQuery();
+                using (DbCommand cmd = this.PrepareCommand(line, CommandType.Text, null, null))
+                    cmd.ExecuteNonQuery();
             }
         }
         #endregion

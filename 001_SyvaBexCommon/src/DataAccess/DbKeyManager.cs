@@ -73,9 +73,7 @@ namespace SyvaBex.Common.DataAccess
             catch
             {
               db.RollbackTransaction();
-              // On any failure the transaction is rolled back and 0 is returned instead of an
-              // exception.
-              return 0;
+              throw;
             }
             finally
             {

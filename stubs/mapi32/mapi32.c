@@ -4,7 +4,7 @@
  *
  * Mono resolves [DllImport("mapi32.dll")] to libmapi32.so placed beside the exe. The only
  * export is MAPISendMail, with the structures and signature that
- * 001_SyvaBexCommon/src/Email/MAPI.cs declares (C# int = 32 bits, string/IntPtr = pointers,
+ * SyvaBex.Common/Email/MAPI.cs declares (C# int = 32 bits, string/IntPtr = pointers,
  * sequential layout with natural C alignment).
  *
  * Each message is "sent" into the outbox folder:

@@ -769,7 +769,7 @@ namespace SyvaBex.Scan2PDF
 
             // Sending is deferred by 300 ms so that this click handler returns first. MAPI then
             // runs with the form's handle as its owner.
-            ABitLater.Execute((d, f) =>
+            ABitLater.Execute((timer, args) =>
                 {
                     try
                     {

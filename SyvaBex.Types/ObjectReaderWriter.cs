@@ -89,17 +89,17 @@ namespace SyvaBex.Types
 		}
 
 
-		public void WriteValue(string propName, Type type, object defValue)
+		public void WriteValue(string propName, Type type, object value)
 		{
-			if (typeof(int) == type) WriteInt32(propName, (int)defValue);
-			else if (typeof(long) == type) WriteLong(propName, (long)defValue);
-			else if (typeof(float) == type) WriteFloat(propName, (float)defValue);
-			else if (typeof(double) == type) WriteDouble(propName, (double)defValue);
-			else if (typeof(decimal) == type) WriteDecimal(propName, (decimal)defValue);
-			else if (typeof(bool) == type) WriteBool(propName, (bool)defValue);
-			else if (typeof(string) == type) WriteString(propName, (string)defValue);
-			else if (typeof(DateTime) == type) WriteDateTime(propName, (DateTime)defValue);
-			else if (type.IsEnum) WriteInt32(propName, (int)defValue);
+			if (typeof(int) == type) WriteInt32(propName, (int)value);
+			else if (typeof(long) == type) WriteLong(propName, (long)value);
+			else if (typeof(float) == type) WriteFloat(propName, (float)value);
+			else if (typeof(double) == type) WriteDouble(propName, (double)value);
+			else if (typeof(decimal) == type) WriteDecimal(propName, (decimal)value);
+			else if (typeof(bool) == type) WriteBool(propName, (bool)value);
+			else if (typeof(string) == type) WriteString(propName, (string)value);
+			else if (typeof(DateTime) == type) WriteDateTime(propName, (DateTime)value);
+			else if (type.IsEnum) WriteInt32(propName, (int)value);
 			else throw new SerializationException();
 		}
 

@@ -16,17 +16,14 @@ namespace SyvaBex.Types
 		/// </summary>
 		public Rectangle ReadRect(string name)
 		{
-			Rectangle r = Rectangle.Empty;
 			string[] values = ReadString(name, "0,0,0,0").Split(',');
 
-			r = new Rectangle(
+			return new Rectangle(
 				int.Parse(values[0]),
 				int.Parse(values[1]),
 				int.Parse(values[2]),
 				int.Parse(values[3])
 				);
-
-			return r;
 		}
 
 		public void WriteRect(string name, Rectangle r)

@@ -416,18 +416,18 @@ namespace SyvaBex.Types.Collections
 
 				foreach (T t in data)
 				{
-					object a = pd.GetValue(t);
+					object itemValue = pd.GetValue(t);
 					// Items whose property value is null never pass any filter.
-					if (a != null)
+					if (itemValue != null)
 					{
 						if (pd.PropertyType == typeof(string))
 						{
 							if (value.Contains("*"))
 							{
-								if (Wildcard.CheckString(a.ToString(), value))
+								if (Wildcard.CheckString(itemValue.ToString(), value))
 									l.Add(t);
 							}
-							else if (a.ToString().ToLower().StartsWith(value.ToLower()))
+							else if (itemValue.ToString().ToLower().StartsWith(value.ToLower()))
 							{
 								l.Add(t);
 							}
@@ -437,11 +437,11 @@ namespace SyvaBex.Types.Collections
 							// DateTime values are cut to the date, so Date=2020-01-05 matches any
 							// time on that day.
 							if (pd.PropertyType == typeof(DateTime))
-								a = ((DateTime)a).Date;
+								itemValue = ((DateTime)itemValue).Date;
 
 							TypeConverter converter = TypeDescriptor.GetConverter(pd.PropertyType);
 							IComparer comparer = new Comparer(System.Globalization.CultureInfo.InvariantCulture);
-							int r = comparer.Compare(a, converter.ConvertFromInvariantString(value));
+							int r = comparer.Compare(itemValue, converter.ConvertFromInvariantString(value));
 
 							if (r == 0 && op == '=')
 								l.Add(t);

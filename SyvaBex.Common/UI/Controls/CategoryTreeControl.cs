@@ -48,56 +48,56 @@ namespace SyvaBex.Common.UI.Controls
 
         private IList GetChildrenOf(object parentKey)
         {
-            List<object> f = new List<object>();
-            List<object> ree = new List<object>();
+            List<object> children = new List<object>();
+            List<object> rest = new List<object>();
             object zero = 0;
-            object a = string.Empty;
+            object empty = string.Empty;
             for (int i = 0; i < this.Objects.Count; i++)
             {
                 object instance = this.Objects[i];
-                object k = GetPropValue(instance, this.ParentKeyPropertyName);
+                object parentValue = GetPropValue(instance, this.ParentKeyPropertyName);
                 if (parentKey == null)
                 {
-                    if (k == null || k.Equals(zero) || k.Equals(a))
-                        f.Add(instance);
+                    if (parentValue == null || parentValue.Equals(zero) || parentValue.Equals(empty))
+                        children.Add(instance);
                     else
-                        ree.Add(instance);
+                        rest.Add(instance);
                 }
                 else
                 {
-                    if (parentKey.Equals(k))
-                        f.Add(instance);
+                    if (parentKey.Equals(parentValue))
+                        children.Add(instance);
                     else
                     {
-                        ree.Add(instance);
+                        rest.Add(instance);
                     }
                 }
             }
-            this.objects = ree;
-            return f;
+            this.objects = rest;
+            return children;
         }
 
         private void FillTree(TreeNode parentNode, object parentKey)
         {
             foreach (object instance in GetChildrenOf(parentKey))
             {
-                object k = GetPropValue(instance, this.KeyPropertyName);
-                object k1 = !string.IsNullOrEmpty(this.KeyPropertyName1) ? GetPropValue(instance, this.KeyPropertyName1) : null;
-                object pk = GetPropValue(instance, this.ParentKeyPropertyName);
-                object d = GetPropValue(instance, this.DescrPropertyName);
-                if (k != null)
+                object key = GetPropValue(instance, this.KeyPropertyName);
+                object key1 = !string.IsNullOrEmpty(this.KeyPropertyName1) ? GetPropValue(instance, this.KeyPropertyName1) : null;
+                object parentKeyValue = GetPropValue(instance, this.ParentKeyPropertyName);
+                object description = GetPropValue(instance, this.DescrPropertyName);
+                if (key != null)
                 {
-                    string prefix = k.ToString();
-                    if (d != null)
-                        prefix = prefix + " - " + d.ToString();
+                    string text = key.ToString();
+                    if (description != null)
+                        text = text + " - " + description.ToString();
 
                     TreeNode node = new TreeNode
                     {
-                        Text = prefix,
+                        Text = text,
                         Tag = instance
                     };
 
-                    FillTree(node, !string.IsNullOrEmpty(this.KeyPropertyName1) ? k1 : k);
+                    FillTree(node, !string.IsNullOrEmpty(this.KeyPropertyName1) ? key1 : key);
 
 
                     if (parentNode == null)

@@ -14,7 +14,7 @@ namespace SyvaBex.Common.UI.Components
         private decimal value = 0;
         private decimal maximum = 100;
         private decimal minimum = 0;
-        private EventHandler bg;
+        private EventHandler valueChanged;
         /// <summary>
         /// -1 means unset; it becomes 2 the first time it is read at run time.
         /// </summary>
@@ -75,9 +75,9 @@ namespace SyvaBex.Common.UI.Components
             {
                 // Compared before rounding, so with 2 places 1.004 against a value of 1.00 still
                 // raises ValueChanged.
-                bool resv = dec != this.value;
+                bool changed = dec != this.value;
                 this.value = Utils.AdjustDecimal(SyvaBex.Common.Business.MathFunctions.Round(dec, GetDecimalPlaces()));
-                if(resv)
+                if(changed)
                     OnValueChanged(new EventArgs());
             }
             base.OnValidating(e);
@@ -157,11 +157,11 @@ namespace SyvaBex.Common.UI.Components
         {
             try
             {
-                decimal dummy = 0;
+                decimal parsed = 0;
                 // Parses the current text with the current culture, as OnValidating and the Value
                 // setter do; unparsable text gives 0.
-                if (decimal.TryParse(this.Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentCulture, out dummy))
-                    return dummy;
+                if (decimal.TryParse(this.Text, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CurrentCulture, out parsed))
+                    return parsed;
             }
             catch
             { 
@@ -171,19 +171,19 @@ namespace SyvaBex.Common.UI.Components
         }
 
         /// <summary>
-        /// Handlers are stored in bg; add and remove are locked on the instance.
+        /// Handlers are stored in valueChanged; add and remove are locked on the instance.
         /// </summary>
         public event EventHandler ValueChanged
         {
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                bg += value;
+                valueChanged += value;
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                bg -= value;
+                valueChanged -= value;
             }
         }
 
@@ -191,11 +191,11 @@ namespace SyvaBex.Common.UI.Components
         {
             try
             {
-                if (bg != null)
+                if (valueChanged != null)
                 {
                     // Exceptions from handlers are swallowed so they can't break validation or the
                     // setter.
-                    bg(this, e);
+                    valueChanged(this, e);
                 }
             }
             catch

@@ -33,18 +33,18 @@ namespace SyvaBex.Common.UI.Components {
 				}
 			}
 			else {
-				string idir = this.initialFolder;
+				string initialDir = this.initialFolder;
 				// With no InitialFolder, the folder picker starts from the text box's text, or
 				// else the combo box's.
-				if(string.IsNullOrEmpty(idir)){
+				if(string.IsNullOrEmpty(initialDir)){
 					if(textBox != null){
-						idir = textBox.Text;
+						initialDir = textBox.Text;
 					}
 					else if (comboBox != null) {
-						idir = comboBox.Text;
+						initialDir = comboBox.Text;
 					}
 				}
-				path = Utils.SelectFolder(idir);
+				path = Utils.SelectFolder(initialDir);
 			}
 			// An empty result is treated as a cancel: nothing is changed and no event fires.
 			if (!string.IsNullOrEmpty(path)) {
@@ -83,7 +83,7 @@ namespace SyvaBex.Common.UI.Components {
 			}
 		}
 
-		private void AddHandlersHandler(){
+		private void AddHandlers(){
 			if (button == null) {
 				return;
 			}
@@ -117,7 +117,7 @@ namespace SyvaBex.Common.UI.Components {
 				// Unhooks the old button before the swap so it stops opening the dialog.
 				this.RemoveHandlers();
 				this.button = value;
-				this.AddHandlersHandler();
+				this.AddHandlers();
 			}
 		}
 

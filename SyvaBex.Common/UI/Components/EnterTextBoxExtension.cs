@@ -64,12 +64,12 @@ namespace SyvaBex.Common.UI.Components {
             }
         }
         void tx_KeyUp(object sender, KeyEventArgs e) {
-            if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Return) {
+            if (e.KeyCode == Keys.Return) {
                 e.Handled = true;
             }
         }
         void tx_KeyDown(object sender, KeyEventArgs e) {
-            if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Return) {
+            if (e.KeyCode == Keys.Return) {
                 e.Handled = true;
             }
         }
@@ -106,7 +106,7 @@ namespace SyvaBex.Common.UI.Components {
         }
         void tx_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e) {
             try {
-                if (e.KeyCode == Keys.Return || e.KeyCode == Keys.Return) {
+                if (e.KeyCode == Keys.Return) {
                     // Marks Enter as not an input key, then moves the focus forward, wrapping
                     // inside the parent.
                     e.IsInputKey = false;

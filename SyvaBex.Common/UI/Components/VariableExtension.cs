@@ -42,10 +42,9 @@ namespace SyvaBex.Common.UI.Components
         private void contextMenu_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
             if (this.textBox == null) { return; }
-            var format = e.ClickedItem.Text;
             // Text is always appended at the end, never at the caret, and the caret then moves to
             // the end.
-            this.textBox.AppendText(format);
+            this.textBox.AppendText(e.ClickedItem.Text);
             this.textBox.Focus();
             this.textBox.SelectionStart = this.textBox.Text.Length;
         }

@@ -195,25 +195,24 @@ namespace SyvaBex.Common.UI.Controls
                 column.Resizable = DataGridViewTriState.True;
                 column.Name = columns[i].Name;
                 column.HeaderText = columns[i].HeaderText;
-                var c1 = column;
                 // A width of -1 keeps the default column width.
                 if (columns[i].Width != -1)
                 {
-                    c1.Width = columns[i].Width;
+                    column.Width = columns[i].Width;
                 }
-                c1.Visible = columns[i].Visible;
+                column.Visible = columns[i].Visible;
                 // Binding goes by column name, so each column name must equal a property name of
                 // the bound objects.
-                c1.DataPropertyName = c1.Name;
+                column.DataPropertyName = column.Name;
 
                 // When FitColumns is set, only the last column stretches to fill the remaining
                 // width.
                 if (i == columns.Length - 1 && view.FitColumns)
                 {
-                    c1.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
+                    column.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
                 }
 
-                this.Columns.Add(c1);
+                this.Columns.Add(column);
             }
 
 

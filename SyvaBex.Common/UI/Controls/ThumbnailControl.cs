@@ -157,8 +157,7 @@ namespace SyvaBex.Common.UI.Controls
       textBox.BorderStyle = BorderStyle.FixedSingle;
       textBox.LostFocus += (sender, e) =>
       {
-        TextBox obj = sender as TextBox;
-        EndEdit(obj);
+        EndEdit(sender as TextBox);
       };
 
       textBox.KeyDown += (sender, e) =>

@@ -167,7 +167,7 @@ namespace SyvaBex.Common.UI.Components
             { 
             }
 
-            return (decimal)0;
+            return 0;
         }
 
         /// <summary>

@@ -212,7 +212,7 @@ namespace SyvaBex.Common.UI.Controls
 
 			// Top-level pages belong to the manager and deeper pages to their parent's ChildNodes,
 			// so the model is removed from the matching owner.
-			if (tnParent == (TreeNode)tree.Nodes[0])
+			if (tnParent == tree.Nodes[0])
 				GetSiteMapManager().Remove(currentNode);
 			else
 				((SiteMapNode)tnParent.Tag).ChildNodes.Remove(currentNode);

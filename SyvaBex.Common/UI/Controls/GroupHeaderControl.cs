@@ -11,8 +11,8 @@ namespace SyvaBex.Common.UI.Controls
         int lineHeight=1;
         private LinearGradientMode mode;
         private Label label;
-        Color color1 = Color.DarkGray;
-        Color color2 = Color.DimGray;
+        Color startColor = Color.DarkGray;
+        Color endColor = Color.DimGray;
         private string headerText = "Group Header";
         private bool link = false;
         private string linkUrl = "";
@@ -61,8 +61,8 @@ namespace SyvaBex.Common.UI.Controls
                 // LinearGradientBrush throws on a zero width, and the catch then skips the line.
                 Rectangle rect = new Rectangle(0, label.Bottom + this.Margin.Top, this.Width, lineHeight);
                 using (LinearGradientBrush brush = new LinearGradientBrush(rect,
-                      color1,
-                      color2,
+                      startColor,
+                      endColor,
                       mode))
                 {
                     e.Graphics.FillRectangle(brush, rect);
@@ -98,11 +98,11 @@ namespace SyvaBex.Common.UI.Controls
         {
             get
             {
-                return this.color1;
+                return this.startColor;
             }
             set
             {
-                this.color1 = value;
+                this.startColor = value;
             }
         }
 
@@ -111,11 +111,11 @@ namespace SyvaBex.Common.UI.Controls
         {
             get
             {
-                return this.color2;
+                return this.endColor;
             }
             set
             {
-                this.color2 = value;
+                this.endColor = value;
             }
         }
 

@@ -23,7 +23,7 @@ namespace SyvaBex.Common {
       #region Private Fields
 
       private string bindingFilter = "";
-      private event EventHandler<DbDataObjectManagerEventArgs<T>> cc;
+      private event EventHandler<DbDataObjectManagerEventArgs<T>> dbDataObjectManagerEvent;
 
       private DbConnectionManager dbConnectionManager;
       private int checkRights = 0;
@@ -43,8 +43,8 @@ namespace SyvaBex.Common {
       #region Protected Methods
 
       protected virtual void OnDbDataObjectManagerEvent(DbDataObjectManagerEventArgs<T> e) {
-         if (cc != null) {
-            cc(this, e);
+         if (dbDataObjectManagerEvent != null) {
+            dbDataObjectManagerEvent(this, e);
          }
       }
 
@@ -125,8 +125,8 @@ namespace SyvaBex.Common {
       /// action on a DataObject.
       /// </summary>
       public event EventHandler<DbDataObjectManagerEventArgs<T>> DbDataObjectManagerEvent {
-         add { cc += value; }
-         remove { cc -= value; }
+         add { dbDataObjectManagerEvent += value; }
+         remove { dbDataObjectManagerEvent -= value; }
       }
 
       public void ImpersonateLoggedOnUser() {

@@ -954,8 +954,8 @@ namespace SyvaBex.Common {
 		private static string[] GetFilesFromFolder(string folder, List<string> extensions) {
 			try {
 				List<string> resultL = new List<string>();
-				string[] temp1 = Directory.GetFiles(folder);
-				foreach (string s in temp1) {
+				string[] files = Directory.GetFiles(folder);
+				foreach (string s in files) {
 					if (extensions == null || extensions.Contains(Path.GetExtension(s).ToLower())) {
 						resultL.Add(s);
 					}
@@ -974,8 +974,8 @@ namespace SyvaBex.Common {
 		private static void GetFilesFromFolder(string folder, bool subfolders, List<string> extensions, List<string> result) {
 			try {
 				if (subfolders) {
-					string[] temp = Directory.GetDirectories(folder);
-					foreach (string s in temp) {
+					string[] directories = Directory.GetDirectories(folder);
+					foreach (string s in directories) {
 						GetFilesFromFolder(s, subfolders, extensions, result);
 					}
 				}

@@ -929,7 +929,7 @@ namespace SyvaBex.Common {
 		public static string GetCommonDataFolder(string company, string appName) {
 			// Uses the root of the drive that holds the Windows system directory, for example
 			// "C:\Company\App", rather than a per-user profile folder.
-			string folder = ((char)Environment.SystemDirectory[0]) + @":";
+			string folder = Environment.SystemDirectory[0] + @":";
 			folder += @"\" + company + @"\" + appName;
 			SafeCreateDirectory(folder);
 			return folder;

@@ -119,18 +119,18 @@ namespace SyvaBex.Common
         {
             // Entries follow enum declaration order. The Custom entry uses the given millimetre
             // size and appears only when custom is true.
-            System.Collections.Generic.List<Paper> hs = new System.Collections.Generic.List<Paper>();
+            System.Collections.Generic.List<Paper> papers = new System.Collections.Generic.List<Paper>();
             foreach (PaperFormat fmt in Enum.GetValues(typeof(PaperFormat)))
             {
                 if (fmt != PaperFormat.Custom)
-                    hs.Add(new Paper(fmt));
+                    papers.Add(new Paper(fmt));
                 else
                 {
                     if (custom)
-                        hs.Add(new Paper(width, height));
+                        papers.Add(new Paper(width, height));
                 }
             }
-            return hs.ToArray();
+            return papers.ToArray();
         }
 
         /// <summary>The paper format</summary>

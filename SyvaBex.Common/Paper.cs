@@ -42,24 +42,24 @@ namespace SyvaBex.Common
         }
         private void InitFromFormat(PaperFormat format)
         {
-            float w_, h_;
+            float w, h;
             // The unit the format is defined in stays exact, and the other unit is derived.
             // Millimetres are truncated, so 8.5 in × 25.4 = 215.9 becomes 215.
-            GetPaperSize(format, out w_, out h_, out isInch, out displayName);
+            GetPaperSize(format, out w, out h, out isInch, out displayName);
 
             if (isInch)
             {
-                widthIn = w_;
-                heightIn = h_;
-                width = (int)(w_ * 25.4f);
-                height = (int)(h_ * 25.4f);
+                widthIn = w;
+                heightIn = h;
+                width = (int)(w * 25.4f);
+                height = (int)(h * 25.4f);
             }
             else
             {
-                width = (int)w_;
-                height = (int)h_;
-                widthIn = w_ / 25.4f;
-                heightIn = h_ / 25.4f;
+                width = (int)w;
+                height = (int)h;
+                widthIn = w / 25.4f;
+                heightIn = h / 25.4f;
             }
             this.format = format;
 

@@ -97,8 +97,7 @@ namespace SyvaBex.Common
                 int i = s.IndexOf('(');
 
                 displayName = s.Substring(0, i - 1).Trim();
-                string s2 = s.Substring(i + 1).TrimStart(new char[] { '(' });
-                s = s2.TrimEnd(new char[] { ')' }).Trim();
+                s = s.Substring(i + 1).TrimStart(new char[] { '(' }).TrimEnd(new char[] { ')' }).Trim();
                 i = s.IndexOf('x');
                 fWidth = float.Parse(s.Substring(0, i - 1).Trim(), System.Globalization.CultureInfo.InvariantCulture);
                 s = s.Substring(i + 1);

@@ -54,7 +54,7 @@ namespace SyvaBex.Common
 
         public System.Collections.IList GetList()
         {
-            return this as IList;
+            return this;
         }
         #endregion
 
@@ -257,7 +257,7 @@ namespace SyvaBex.Common
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return (System.Collections.IEnumerator)dataObjects.GetEnumerator();
+            return dataObjects.GetEnumerator();
         }
 
         #endregion

@@ -233,8 +233,7 @@ namespace SyvaBex.Common
 
 		protected virtual void Sort(PropertyDescriptor propDesc, ListSortDirection direction)
 		{
-			dataObjects.Sort(new Comparison<T>(new Func<T, T, int>
-				(delegate(T t1, T t2)
+			dataObjects.Sort(delegate(T t1, T t2)
 				{
 					object v1 = null;
 					object v2 = null;
@@ -263,7 +262,7 @@ namespace SyvaBex.Common
 					{
 						return 0;
 					}
-				})));
+				});
 		}
 
 		#region IBindingListView Members

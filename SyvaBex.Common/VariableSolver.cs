@@ -91,13 +91,12 @@ namespace SyvaBex.Common
                 if ((s = result.IndexOf(sep, s)) >= 0) {
                     // The closing separator is searched after the opening one, so %% gives an
                     // empty name that never matches.
-                    int _e = (e = result.IndexOf(sep, s + 1));
-                    if (_e > 0 && s < e) {
+                    e = result.IndexOf(sep, s + 1);
+                    if (e > 0 && s < e) {
                         string var = result.Substring(s + 1, e - s - 1);
                         var = var.Trim('%');
                         //now, check for var name
                         bool found = false;
-                        int removeLen = 0;
                         foreach (string k in dict.Keys) {
                             if (var.ToLower() == k) {
                                 string value = dict[k];
@@ -105,10 +104,9 @@ namespace SyvaBex.Common
                                     value = ReplaceNotAllowedChars(value);
                                 result = result.Substring(0, s) + value + result.Substring(e + 1);
                                 found = true;
-                                removeLen = value.Length;
                                 // Scanning resumes after the inserted value, so separators inside
                                 // a value are never expanded again.
-                                start = s + removeLen;
+                                start = s + value.Length;
                                 break;
                             }
                         }

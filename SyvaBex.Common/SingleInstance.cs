@@ -16,7 +16,7 @@ namespace SyvaBex.Common
         /// </summary>
         public const uint MessageID = 0x7F58;
 
-        EventWaitHandle e;
+        EventWaitHandle instanceEvent;
         bool running;
         string windowText = "";
 
@@ -26,7 +26,7 @@ namespace SyvaBex.Common
             {
                 this.windowText = windowText;
                 bool createdNew = false;
-                e = new EventWaitHandle(false, EventResetMode.ManualReset, eventName, out createdNew);
+                instanceEvent = new EventWaitHandle(false, EventResetMode.ManualReset, eventName, out createdNew);
                 // An existing event means another copy already created it, so IsRunning becomes
                 // true.
                 if(!createdNew)
@@ -39,7 +39,7 @@ namespace SyvaBex.Common
                 // IsRunning stays false.
                 try
                 {
-                    e = new EventWaitHandle(false, EventResetMode.ManualReset, eventName);
+                    instanceEvent = new EventWaitHandle(false, EventResetMode.ManualReset, eventName);
                 }
                 catch { }
             }
@@ -72,9 +72,9 @@ namespace SyvaBex.Common
         {
             try
             {
-                if (e != null)
+                if (instanceEvent != null)
                 {
-                    e.Close();
+                    instanceEvent.Close();
                 }
             }
             catch { }

@@ -10,20 +10,20 @@ namespace SyvaBex.Common {
         /// Names are lower-cased; a bare flag maps to null and a later duplicate overrides an
         /// earlier one.
         /// </summary>
-        Dictionary<string, string> things = new Dictionary<string, string>();
+        Dictionary<string, string> parameters = new Dictionary<string, string>();
         public CommandLine(string[] args) {
-            foreach (string a in args) {
+            foreach (string arg in args) {
                 // An argument with more than one = produces more than two parts and is ignored
                 // entirely.
-                string[] parts = a.Split('=');
+                string[] parts = arg.Split('=');
                 if (parts.Length == 1) {
-                    things[parts[0].ToLower()] = null;
+                    parameters[parts[0].ToLower()] = null;
                     continue;
                 }
                 if (parts.Length == 2) {
                     // Only the surrounding quotes are trimmed from the value, for example file="a
                     // b" gives a b.
-                    things[parts[0].ToLower()] = parts[1].Trim('"');
+                    parameters[parts[0].ToLower()] = parts[1].Trim('"');
                     continue;
                 }
             }
@@ -35,7 +35,7 @@ namespace SyvaBex.Common {
         /// </summary>
         public string GetParamValue(string paramName) {
             // Throws KeyNotFoundException for a missing name; the indexer returns null instead.
-            return things[paramName.ToLower()];
+            return parameters[paramName.ToLower()];
         }
         /// <summary>
         /// gets true/false if a parameter is found in the list
@@ -43,7 +43,7 @@ namespace SyvaBex.Common {
         /// <param name="paramName">the name of the parameter</param>
         /// <returns>true/false</returns>
         public bool HasParam(string paramName) {
-            return things.ContainsKey(paramName.ToLower());
+            return parameters.ContainsKey(paramName.ToLower());
         }
         /// <summary>
         /// gets true/false if a parameter is found in the list and it has a value
@@ -53,7 +53,7 @@ namespace SyvaBex.Common {
         public bool HasParamValue(string paramName) {
             // Tells a flag given as name= (value empty, not null) apart from a bare flag (value
             // null).
-            return HasParam(paramName) && things[paramName.ToLower()] != null;
+            return HasParam(paramName) && parameters[paramName.ToLower()] != null;
         }
         /// <summary>
         /// gets the value of a parameter
@@ -64,7 +64,7 @@ namespace SyvaBex.Common {
             get {
                 if (!HasParam(paramName))
                     return null;
-                return things[paramName.ToLower()];
+                return parameters[paramName.ToLower()];
             }
         }
     }

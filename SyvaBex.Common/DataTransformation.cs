@@ -42,9 +42,7 @@ namespace SyvaBex.Common
             List<DataColumn> cols = new List<DataColumn>();
             foreach(PropertyDescriptor descriptor in System.ComponentModel.TypeDescriptor.GetProperties(type))
             {
-                DataColumn col  = new DataColumn(descriptor.Name, descriptor.PropertyType);
-
-                cols.Add(col);
+                cols.Add(new DataColumn(descriptor.Name, descriptor.PropertyType));
 
 
             }

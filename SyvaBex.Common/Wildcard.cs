@@ -47,8 +47,7 @@ namespace SyvaBex.Common {
             } else {
                 // Without *, the comparison is case-insensitive equality; a ? on its own is
                 // treated literally.
-                bool found = str.ToLower() == value.ToLower();
-                return found;
+                return str.ToLower() == value.ToLower();
             }
 
         }

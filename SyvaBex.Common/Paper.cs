@@ -42,24 +42,24 @@ namespace SyvaBex.Common
         }
         private void InitFromFormat(PaperFormat format)
         {
-            float w_, h_;
+            float w, h;
             // The unit the format is defined in stays exact, and the other unit is derived.
             // Millimetres are truncated, so 8.5 in × 25.4 = 215.9 becomes 215.
-            GetPaperSize(format, out w_, out h_, out isInch, out displayName);
+            GetPaperSize(format, out w, out h, out isInch, out displayName);
 
             if (isInch)
             {
-                widthIn = w_;
-                heightIn = h_;
-                width = (int)(w_ * 25.4f);
-                height = (int)(h_ * 25.4f);
+                widthIn = w;
+                heightIn = h;
+                width = (int)(w * 25.4f);
+                height = (int)(h * 25.4f);
             }
             else
             {
-                width = (int)w_;
-                height = (int)h_;
-                widthIn = w_ / 25.4f;
-                heightIn = h_ / 25.4f;
+                width = (int)w;
+                height = (int)h;
+                widthIn = w / 25.4f;
+                heightIn = h / 25.4f;
             }
             this.format = format;
 
@@ -97,8 +97,7 @@ namespace SyvaBex.Common
                 int i = s.IndexOf('(');
 
                 displayName = s.Substring(0, i - 1).Trim();
-                string s2 = s.Substring(i + 1).TrimStart(new char[] { '(' });
-                s = s2.TrimEnd(new char[] { ')' }).Trim();
+                s = s.Substring(i + 1).TrimStart(new char[] { '(' }).TrimEnd(new char[] { ')' }).Trim();
                 i = s.IndexOf('x');
                 fWidth = float.Parse(s.Substring(0, i - 1).Trim(), System.Globalization.CultureInfo.InvariantCulture);
                 s = s.Substring(i + 1);
@@ -119,18 +118,18 @@ namespace SyvaBex.Common
         {
             // Entries follow enum declaration order. The Custom entry uses the given millimetre
             // size and appears only when custom is true.
-            System.Collections.Generic.List<Paper> hs = new System.Collections.Generic.List<Paper>();
+            System.Collections.Generic.List<Paper> papers = new System.Collections.Generic.List<Paper>();
             foreach (PaperFormat fmt in Enum.GetValues(typeof(PaperFormat)))
             {
                 if (fmt != PaperFormat.Custom)
-                    hs.Add(new Paper(fmt));
+                    papers.Add(new Paper(fmt));
                 else
                 {
                     if (custom)
-                        hs.Add(new Paper(width, height));
+                        papers.Add(new Paper(width, height));
                 }
             }
-            return hs.ToArray();
+            return papers.ToArray();
         }
 
         /// <summary>The paper format</summary>

@@ -146,7 +146,7 @@
          {
              // Without a session handle, MAPI logs on itself under MAPI_LOGON_UI and
              // MAPI_NEW_SESSION; the window handle makes any mail dialog modal to the parent.
-             int error = MAPISendMail(IntPtr.Zero, ((IntPtr)ParentWnd).ToInt32(), ref msg, flags, 0);
+             int error = MAPISendMail(IntPtr.Zero, ParentWnd.ToInt32(), ref msg, flags, 0);
              // A result of 0 or 1 counts as success, so the user cancelling the dialog is not
              // reported as a failure.
              if (error > 1)

@@ -155,12 +155,12 @@ namespace SyvaBex.Common.Fulltext
 
         public FulltextItem Add(string fullText)
         {
-            return Add(GetNextKey(), fullText, null, (PropertyDictionary)null);
+            return Add(GetNextKey(), fullText, null, null);
         }
 
         public FulltextItem Add(string fullText, string docSpec)
         {
-            return Add(GetNextKey(), fullText, docSpec, (PropertyDictionary)null);
+            return Add(GetNextKey(), fullText, docSpec, null);
         }
 
         public FulltextItem Add(int itemID, byte[] data, string docSpec, PropertyDictionary props)

@@ -243,18 +243,18 @@ namespace SyvaBex.Common.Security
 
         public User GetUserByID(int userID)
         {
-            return this.FindFirst(new string[] { "UserID" }, new object[] { (int)userID }, false, true, true);
+            return this.FindFirst(new string[] { "UserID" }, new object[] { userID }, false, true, true);
         }
 
 
         public User GetUserByName(string userName)
         {
-            return this.FindFirst(new string[] { "UserName" }, new object[] { (string)userName }, false, true, true);
+            return this.FindFirst(new string[] { "UserName" }, new object[] { userName }, false, true, true);
         }
 
         public User GetUserByKey1(string key1)
         {
-            return this.FindFirst(new string[] { "Key1" }, new object[] { (string)key1 }, false, true, true);
+            return this.FindFirst(new string[] { "Key1" }, new object[] { key1 }, false, true, true);
         }
 
         public virtual User Logon(string userName, string password)
@@ -262,7 +262,7 @@ namespace SyvaBex.Common.Security
             SuspendCheckRights();
             try
             {
-                this.currentUser = this.FindFirst(new string[] { "UserName", "Password" }, new object[] { (string)userName, (string)password }, false, true, true);
+                this.currentUser = this.FindFirst(new string[] { "UserName", "Password" }, new object[] { userName, password }, false, true, true);
 
                 if (currentUser.Password != password)
                     this.currentUser = null;

@@ -84,7 +84,7 @@ namespace SyvaBex.Common.Processes{
 			if( null == other )
 				return false;
 
-			return false || other.processId == this.processId;
+			return other.processId == this.processId;
 		}
 
 		public int ProcessId {

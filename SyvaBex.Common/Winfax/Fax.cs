@@ -61,7 +61,7 @@ namespace SyvaBex.Common.Winfax
                 faxJob = (FAX_JOB_PARAM)Marshal.PtrToStructure(jobPtr, typeof(FAX_JOB_PARAM));
                 faxCoverPage = (FAX_COVERPAGE_INFO)Marshal.PtrToStructure(cpPtr, typeof(FAX_COVERPAGE_INFO));
 
-                return retVal > 0 ? true : false;
+                return retVal > 0;
             }
             finally
             {

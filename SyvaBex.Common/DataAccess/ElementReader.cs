@@ -100,17 +100,17 @@ namespace SyvaBex.Common.DataAccess {
 
       public decimal GetDecimal(string column, bool attribute, decimal defaultValue) {
          string s = GetString(column, attribute, defaultValue.ToString(CultureInfo.InvariantCulture));
-         int numberOfDecimals = -1;
+         int dotIndex = -1;
          int separatorIndex = s.LastIndexOfAny(new char[] { '.', ',' });
-         numberOfDecimals = separatorIndex;
+         dotIndex = separatorIndex;
          if (separatorIndex > 0) {
-            numberOfDecimals = s.LastIndexOf('.');
+            dotIndex = s.LastIndexOf('.');
             int commaIndex = s.LastIndexOf(',');
 
-            if (numberOfDecimals < commaIndex && commaIndex > 0 && numberOfDecimals > 0) {
+            if (dotIndex < commaIndex && commaIndex > 0 && dotIndex > 0) {
                s = s.Replace(',', '|').Replace(",", "").Replace(".", "").Replace("|", ".");
             }
-            else if (numberOfDecimals == -1 && commaIndex > 0) {
+            else if (dotIndex == -1 && commaIndex > 0) {
                s = s.Replace(",", ".");
             }
          }

@@ -57,7 +57,7 @@ namespace SyvaBex.Common.Processes
         static extern int GetWindowThreadProcessId(IntPtr windowHandle, out int processId);
 
         [DllImport("user32.dll")]
-        static extern int GetWindowRect(IntPtr handle, out RECT x);
+        static extern int GetWindowRect(IntPtr handle, out RECT rect);
         private struct RECT { public int left, top, right, bottom; }
 
         /// <summary>
@@ -103,16 +103,16 @@ namespace SyvaBex.Common.Processes
             // get foreground process
             try
             {
-                int routinePid = GetForegroundProcessId();
+                int foregroundPid = GetForegroundProcessId();
 
-                if (routinePid != 0)
+                if (foregroundPid != 0)
                 {
                     // Every tracked entry whose id matches is credited and raises its own Activity
                     // event.
                     lock (entries)
                         foreach (ProcessEntry entry in entries)
                         {
-                            if (entry.ProcessId == routinePid)
+                            if (entry.ProcessId == foregroundPid)
                             {
                                 // Integer division. A period of 2000 adds 2 seconds, 1500 adds 1,
                                 // and anything under 1000 adds 0.

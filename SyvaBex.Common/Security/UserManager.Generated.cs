@@ -214,18 +214,18 @@ namespace SyvaBex.Common.Security
             SuspendCheckRights();
             try
             {
-                User pvAdmin = this.GetUserByName("Admin");
-                if (pvAdmin == null)
+                User admin = this.GetUserByName("Admin");
+                if (admin == null)
                 {
-                    pvAdmin = this.Create();
-                    pvAdmin.IsAdmin = true;
-                    pvAdmin.Password = "admin"; 
-                    pvAdmin.UserName = "Admin";
-                    pvAdmin.FullName = "ERP System Administrator"; 
-                    this.currentUser = pvAdmin;
+                    admin = this.Create();
+                    admin.IsAdmin = true;
+                    admin.Password = "admin"; 
+                    admin.UserName = "Admin";
+                    admin.FullName = "ERP System Administrator"; 
+                    this.currentUser = admin;
                     try
                     {
-                        this.Insert(pvAdmin);
+                        this.Insert(admin);
                     }
                     finally
                     {

@@ -114,9 +114,9 @@ namespace SyvaBex.Common.Business {
         /// <summary>
         /// The parameter is the source currency; returns value times its real rate.
         /// </summary>
-        public decimal ToMain(string dst, decimal value) {
-            XRCurrency dest = (dst.ToUpper() == mainCurrency.CurrencyID) ? mainCurrency : Find(dst);
-            return dest.RealRate * value;
+        public decimal ToMain(string src, decimal value) {
+            XRCurrency source = (src.ToUpper() == mainCurrency.CurrencyID) ? mainCurrency : Find(src);
+            return source.RealRate * value;
         }
         /// <summary>
         /// Returns null when the currency is not loaded. Callers then throw NullReferenceException

@@ -445,10 +445,10 @@ namespace SyvaBex.Common.Web
 				// instead.
 				if (path == "" && Session["SecondNodeID"] != null)
 				{
-					SiteMapNode node2 = SiteMapManager.GetNodeByID(
+					SiteMapNode secondNode = SiteMapManager.GetNodeByID(
 						Convert.ToInt32(Session["SecondNodeID"]));
-					path = node2.GetLocalizedPath();
-					content = node2.GetLocalizedDisplayName();
+					path = secondNode.GetLocalizedPath();
+					content = secondNode.GetLocalizedDisplayName();
 				}
 
 				// if path to an html page was found, display it in control's collection

@@ -90,7 +90,7 @@ namespace SyvaBex.Common.Business
                 string postData = "cod=" + cif;
 
                 ASCIIEncoding encoding = new ASCIIEncoding();
-                byte[] byte1 = encoding.GetBytes(postData);
+                byte[] postBytes = encoding.GetBytes(postData);
 
                 // set the content type of the data being posted to  
                 request.ContentType = "application/x-www-form-urlencoded";

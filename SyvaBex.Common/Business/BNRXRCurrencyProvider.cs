@@ -123,13 +123,13 @@ namespace SyvaBex.Common.Business
         {
             try
             {
-                byte[] result = ForceDownloadData(url);
+                byte[] data = ForceDownloadData(url);
 
                 XmlDocument doc = new XmlDocument();
                 // No resolver, so the feed cannot pull in external entities or DTDs.
                 doc.XmlResolver = null;
 
-                using (MemoryStream mem = new MemoryStream(result))
+                using (MemoryStream mem = new MemoryStream(data))
                     doc.Load(mem);
 
                 XmlElement dc = doc.DocumentElement;
@@ -154,11 +154,11 @@ namespace SyvaBex.Common.Business
                         string cur = el.Attributes["currency"].Value;
                         // A multiplier of 100 with a value of 5.5 means 100 units cost 5.5, which
                         // gives a real rate of 0.055.
-                        string m = el.HasAttribute("multiplier") ? el.Attributes["multiplier"].Value : "1";//we assume there is no multiplier (some rates may have a price multiplier; normally this is used for rates that are below 0.1
+                        string multiplier = el.HasAttribute("multiplier") ? el.Attributes["multiplier"].Value : "1";//we assume there is no multiplier (some rates may have a price multiplier; normally this is used for rates that are below 0.1
                         string textValue = el.InnerText;
                         // Invariant culture is used because the feed writes decimals with a dot
                         // whatever the local culture.
-                        XRCurrency curr = new XRCurrency(cur, false, decimal.Parse(textValue, System.Globalization.CultureInfo.InvariantCulture), int.Parse(m));
+                        XRCurrency curr = new XRCurrency(cur, false, decimal.Parse(textValue, System.Globalization.CultureInfo.InvariantCulture), int.Parse(multiplier));
                         this.result.Add(curr);
                     }
                     catch

@@ -1175,7 +1175,7 @@ namespace SyvaBex.Common {
 
 		public static void CopyStream(Stream src, Stream dst) {
 			// The default buffer is 4 MB per copy.
-			CopyStream(src, dst, 1024 * 1024 * 4);
+			CopyStream(src, dst, 4 * MB);
 		}
 
 		public static byte[] StreamToArray(Stream src, int copyBufferSize) {

@@ -114,7 +114,7 @@ namespace SyvaBex.Common.DataAccess {
 
       public byte[] GetBytes(string column) {
          int index = dbr.GetOrdinal(column);
-         int bufferSize = 1024 * 1024;
+         int bufferSize = Utils.MB;
 
          using (MemoryStream stream = new MemoryStream()) {
             int pos = 0;
